@@ -1,5 +1,4 @@
 using System;
-using DLLBoleto;
 using System.IO;
 using System.Windows.Forms;
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using BoletoDLL.Core.Exceptions;
@@ -33,9 +34,38 @@ namespace BoletoDLL
         public string[] retornoCarteira;
         public string[] retornoCodigoCedente;
         public string[] retornoOcorrenciaDescricao;
+
+        /// <summary>The print layout the caller picks.</summary>
+        public enum eTipoImpressao { bolPadrao, bolCarne, bolFatura, bolCompEntrega }
+
+        /// <summary>The remittance layout the caller picks.</summary>
+        public enum eLayoutRemessa { CNAB240, CNAB400, DBT627 }
+
+        // The folder that holds BoletoDLL.dll; Logos\Colorido\ and Reports\ are looked up under it.
+        private readonly string apppath = Path.GetDirectoryName(typeof(cBoleto).Assembly.Location);
         #endregion
 
         #region Metodos
+        /// <summary>
+        /// The licence gate in front of every job: "teste" (any letter case) is the trial mode,
+        /// whose slips are forced to 1.00 by each job; any other licence must equal the one the
+        /// licence service issues for (cnpjSoftHouse, "Boleto", cnpjcpf).
+        /// </summary>
+        private bool validaLicenca(string cnpjcpf, string licenca, string cnpjSoftHouse)
+        {
+            if ((licenca ?? "").ToUpper() == "teste".ToUpper())
+                return true;
+            try
+            {
+                var componente = new WSElvodor.controlelicenca();
+                return licenca == componente.GerarLicenca(cnpjSoftHouse, "Boleto", cnpjcpf);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
         /// <summary>
         /// Requests a licence from the web service for product "Boleto"; any failure is reported
         /// through Guard.Against, and "ERRO" is returned only if that does not throw.

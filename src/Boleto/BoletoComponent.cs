@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using BoletoDLL.Boleto.Enums;
+using BoletoDLL.Boleto.Interfaces;
+
+namespace BoletoDLL.Boleto
+{
+    /// <summary>
+    /// Holds one beneficiary, its bank and a list of titles, and hands them to the printer, the
+    /// mail and the remittance writers.
+    /// </summary>
+    public class BoletoComponent
+    {
+        private IBoletoPrinter boletoPrinter;
+
+        public Banco Banco { get; } = new Banco();
+        public Cedente Cedente { get; } = new Cedente();
+        public List<Titulo> Titulos { get; } = new List<Titulo>();
+        public bool ImprimirMensagemPadrao { get; set; } = true;
+
+        public string DirArqRemessa { get; set; } = "";
+        public string NomeArqRemessa { get; set; } = "";
+        public DateTime DataArquivo { get; set; } = DateTime.Now;
+        public LayoutRemessa LayoutRemessa { get; set; } = LayoutRemessa.CNAB240;
+        public int NumeroArquivo { get; set; }
+
+        /// <summary>The printer of this component's titles; assigning it joins the two.</summary>
+        public IBoletoPrinter BoletoPrinter
+        {
+            get { return boletoPrinter; }
+            set
+            {
+                boletoPrinter = value;
+                if (value != null)
+                    value.Parent = this;
+            }
+        }
+
+        /// <summary>Adds a new title to the list and returns it.</summary>
+        public Titulo CriarTituloNaLista()
+        {
+            var titulo = new Titulo(this);
+            Titulos.Add(titulo);
+            return titulo;
+        }
+
+        /// <summary>Prints every title through the printer.</summary>
+        public void Imprimir()
+        {
+            BoletoPrinter.Imprimir();
+        }
+
+        public void EnviarEmail(string smtpHost, int smtpPort, string smtpUser, string smtpPasswd, string de, string para,
+            string assunto, string[] mensagem, bool ssl, bool enviarBoletos, string[] cc, string[] anexos,
+            bool pedeConfirmacao, bool aguardarEnvio, string nomeRemetente, bool tls)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void GerarRemessa(int numeroRemessa)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}
