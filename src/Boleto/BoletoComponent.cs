@@ -13,7 +13,12 @@ namespace BoletoDLL.Boleto
     {
         private IBoletoPrinter boletoPrinter;
 
-        public Banco Banco { get; } = new Banco();
+        public BoletoComponent()
+        {
+            Banco = new Banco(this);
+        }
+
+        public Banco Banco { get; }
         public Cedente Cedente { get; } = new Cedente();
         public List<Titulo> Titulos { get; } = new List<Titulo>();
         public bool ImprimirMensagemPadrao { get; set; } = true;

@@ -1,0 +1,130 @@
+using System;
+using BoletoDLL.Boleto.Enums;
+using BoletoDLL.Core.Extensions;
+
+namespace BoletoDLL.Boleto
+{
+    /// <summary>
+    /// One bank's slip rules: its code, name, free field (campo livre) and nosso número. What all
+    /// banks share, the barcode and the payable line, is in Banco.
+    /// </summary>
+    public abstract class RegrasBanco
+    {
+        protected RegrasBanco(int codigo, string digito, string nome, int tamanhoNossoNumero)
+        {
+            Codigo = codigo;
+            Digito = digito;
+            Nome = nome;
+            TamanhoNossoNumero = tamanhoNossoNumero;
+        }
+
+        public int Codigo { get; }
+        public string Digito { get; }
+        public string Nome { get; }
+        protected int TamanhoNossoNumero { get; }
+
+        /// <summary>How many digits the callers zero-fill the nosso número to.</summary>
+        public virtual int TamanhoMaximoNossoNum(Cedente cedente)
+        {
+            return TamanhoNossoNumero;
+        }
+
+        /// <summary>The 25 digits of the barcode that the bank defines.</summary>
+        public abstract string CampoLivre(Titulo titulo);
+
+        /// <summary>The nosso número as printed, with its check digits.</summary>
+        public abstract string NossoNumero(Titulo titulo);
+
+        /// <summary>The "Agência / Código do Beneficiário" text of the slip.</summary>
+        public virtual string CodigoCedente(Titulo titulo)
+        {
+            var c = titulo.Parent.Cedente;
+            return Com(c.Agencia, c.AgenciaDigito) + " / " + Com(c.Conta, c.ContaDigito);
+        }
+
+        /// <summary>The rules of the bank a TipoCobranca names.</summary>
+        public static RegrasBanco Criar(TipoCobranca tipo)
+        {
+            switch ((int)tipo)
+            {
+                case 1: return new BancoBrasil();
+                case 4: return new BancoNordeste();
+                case 21: return new BancoBanestes();
+                case 33: return new BancoSantander();
+                case 41: return new BancoBanrisul();
+                case 70: return new BancoBRB();
+                case 85: return new BancoAilos();
+                case 104: return new BancoCaixa();
+                case 237: return new BancoBradesco();
+                case 341: return new BancoItau();
+                case 389: return new BancoMercantil();
+                case 399: return new BancoHSBC();
+                case 422: return new BancoSafra();
+                case 748: return new BancoSicredi();
+                case 756: return new BancoSicoob();
+                default: throw new ArgumentOutOfRangeException(nameof(tipo), "Banco não suportado: " + tipo);
+            }
+        }
+
+        /// <summary>The digits of a value, zero-filled on the left and cut to n from the right.</summary>
+        protected static string Campo(string valor, int n)
+        {
+            return valor.OnlyNumbers().ZeroFill(n).Right(n);
+        }
+
+        /// <summary>"valor-digito", or the value alone when there is no digit.</summary>
+        protected static string Com(string valor, string digito)
+        {
+            return string.IsNullOrEmpty(digito) ? valor : valor + "-" + digito;
+        }
+
+        /// <summary>Modulo-10 check digit, weights 2 and 1 from the right.</summary>
+        public static int Modulo10(string numero)
+        {
+            int soma = 0, peso = 2;
+            for (int i = numero.Length - 1; i >= 0; i--)
+            {
+                var p = (numero[i] - '0') * peso;
+                soma += p > 9 ? p - 9 : p;
+                peso = peso == 2 ? 1 : 2;
+            }
+            return (10 - soma % 10) % 10;
+        }
+
+        /// <summary>Remainder of the modulo-11 sum, weights 2 up to pesoMaximo from the right.</summary>
+        public static int Modulo11Resto(string numero, int pesoMaximo = 9)
+        {
+            int soma = 0, peso = 2;
+            for (int i = numero.Length - 1; i >= 0; i--)
+            {
+                soma += (numero[i] - '0') * peso;
+                peso = peso == pesoMaximo ? 2 : peso + 1;
+            }
+            return soma % 11;
+        }
+
+        /// <summary>Modulo-11 check digit 11 - remainder; remainders 0 and 1 give 0.</summary>
+        protected static int Modulo11(string numero, int pesoMaximo = 9)
+        {
+            var resto = Modulo11Resto(numero, pesoMaximo);
+            return resto < 2 ? 0 : 11 - resto;
+        }
+
+        /// <summary>
+        /// The two check digits of the state banks' key (Banestes, Banrisul, BRB): a modulo-10
+        /// digit, then a modulo-11 digit (weights 2 to 7) over the number and the first digit;
+        /// a remainder of 1 adds one to the first digit and the second is worked out again.
+        /// </summary>
+        protected static string DuploDigito(string numero)
+        {
+            var d1 = Modulo10(numero);
+            while (true)
+            {
+                var resto = Modulo11Resto(numero + d1, 7);
+                if (resto != 1)
+                    return d1.ToString() + (resto == 0 ? 0 : 11 - resto);
+                d1 = (d1 + 1) % 10;
+            }
+        }
+    }
+}
