@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using BoletoDLL.Boleto.Arquivo;
 using BoletoDLL.Boleto.Enums;
 using BoletoDLL.Boleto.Interfaces;
 
@@ -62,9 +65,19 @@ namespace BoletoDLL.Boleto
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// Writes the remittance file of every title to DirArqRemessa + NomeArqRemessa, making
+        /// the folder when it is missing; with no name given, picks one (CBddMMnn.REM) and leaves
+        /// it in NomeArqRemessa.
+        /// </summary>
         public void GerarRemessa(int numeroRemessa)
         {
-            throw new NotImplementedException();
+            var arquivo = ArquivoRemessa.Criar(this);
+            if (string.IsNullOrEmpty(NomeArqRemessa))
+                NomeArqRemessa = "CB" + DataArquivo.ToString("ddMM") + (numeroRemessa % 100).ToString("00") + ".REM";
+            Directory.CreateDirectory(DirArqRemessa);
+            var linhas = arquivo.Linhas(numeroRemessa);
+            File.WriteAllText(DirArqRemessa + NomeArqRemessa, string.Join("\r\n", linhas) + "\r\n", Encoding.ASCII);
         }
     }
 }

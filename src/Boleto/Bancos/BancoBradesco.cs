@@ -22,5 +22,11 @@ namespace BoletoDLL.Boleto
             var dv = resto == 0 ? "0" : resto == 1 ? "P" : (11 - resto).ToString();
             return carteira + "/" + nossoNumero + "-" + dv;
         }
+
+        /// <summary>The nosso número and its digit, without the carteira.</summary>
+        public override string NossoNumeroRemessa(Titulo titulo)
+        {
+            return base.NossoNumeroRemessa(titulo).Substring(2);
+        }
     }
 }

@@ -26,6 +26,12 @@ namespace BoletoDLL.Boleto
             return carteira + "/" + nossoNumero + "-" + Modulo10(Campo(c.Agencia, 4) + Campo(c.Conta, 5) + carteira + nossoNumero);
         }
 
+        /// <summary>The nosso número and its DAC, without the carteira.</summary>
+        public override string NossoNumeroRemessa(Titulo titulo)
+        {
+            return base.NossoNumeroRemessa(titulo).Substring(3);
+        }
+
         public override string CodigoCedente(Titulo titulo)
         {
             var c = titulo.Parent.Cedente;

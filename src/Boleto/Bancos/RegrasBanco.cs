@@ -42,6 +42,28 @@ namespace BoletoDLL.Boleto
             return Com(c.Agencia, c.AgenciaDigito) + " / " + Com(c.Conta, c.ContaDigito);
         }
 
+        /// <summary>
+        /// Agência and conta as the remittance files carry them (20 characters): agência(5), its
+        /// digit, conta(12), its digit and the digit of both (blank).
+        /// </summary>
+        public virtual string ContaRemessa(Cedente cedente)
+        {
+            return Campo(cedente.Agencia, 5) + cedente.AgenciaDigito.Trim().PadRight(1).Substring(0, 1)
+                + Campo(cedente.Conta, 12) + cedente.ContaDigito.Trim().PadRight(1).Substring(0, 1) + " ";
+        }
+
+        /// <summary>The convênio as the remittance files carry it.</summary>
+        public virtual string ConvenioRemessa(Cedente cedente)
+        {
+            return cedente.Convenio.OnlyNumbers();
+        }
+
+        /// <summary>The nosso número as the remittance files carry it: the printed one without separators.</summary>
+        public virtual string NossoNumeroRemessa(Titulo titulo)
+        {
+            return NossoNumero(titulo).Replace("-", "").Replace("/", "").Replace(".", "");
+        }
+
         /// <summary>The rules of the bank a TipoCobranca names.</summary>
         public static RegrasBanco Criar(TipoCobranca tipo)
         {
