@@ -589,11 +589,11 @@ namespace BoletoDLL
                 // list.
                 if (!string.IsNullOrEmpty(CC))
                 {
-                    _boleto.EnviarEmail(smtpHost, smtpPort, smtpUser, smtpPasswd, sfrom, SacadoEmail, assunto, msg, ssl, dispEmail, ccArray, null, pedeConfirma, true, CedenteNome, tls);
+                    _boleto.EnviarEmail(smtpHost, smtpPort, smtpUser, smtpPasswd, sfrom, SacadoEmail, assunto, msg, ssl, dispEmail, ccArray, anexosArray, pedeConfirma, true, CedenteNome, tls);
                 }
                 else
                 {
-                    _boleto.EnviarEmail(smtpHost, smtpPort, smtpUser, smtpPasswd, sfrom, SacadoEmail, assunto, msg, ssl, dispEmail, null, null, pedeConfirma, true, CedenteNome, tls);
+                    _boleto.EnviarEmail(smtpHost, smtpPort, smtpUser, smtpPasswd, sfrom, SacadoEmail, assunto, msg, ssl, dispEmail, null, anexosArray, pedeConfirma, true, CedenteNome, tls);
                 }
 
                 #endregion Enviar

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Mail;
 using System.Text;
 using BoletoDLL.Boleto.Arquivo;
 using BoletoDLL.Boleto.Enums;
@@ -58,11 +60,46 @@ namespace BoletoDLL.Boleto
             BoletoPrinter.Imprimir();
         }
 
+        /// <summary>
+        /// Sends one e-mail from "de" (shown with nomeRemetente) to the payer's address "para",
+        /// with copies to cc, the subject, the body made of the message lines, the slips of all
+        /// titles as a PDF made by the printer when enviarBoletos is true, and the files named in
+        /// anexos (empty names skipped). Sending completes before this returns (the callers pass
+        /// aguardarEnvio true), so a failure reaches the caller.
+        /// </summary>
         public void EnviarEmail(string smtpHost, int smtpPort, string smtpUser, string smtpPasswd, string de, string para,
             string assunto, string[] mensagem, bool ssl, bool enviarBoletos, string[] cc, string[] anexos,
             bool pedeConfirmacao, bool aguardarEnvio, string nomeRemetente, bool tls)
         {
-            throw new NotImplementedException();
+            using (var email = new MailMessage())
+            using (var cliente = new SmtpClient(smtpHost, smtpPort))
+            {
+                email.From = new MailAddress(de, nomeRemetente);
+                email.To.Add(para);
+                foreach (var copia in cc ?? new string[0])
+                    if (copia.Trim().Length > 0)
+                        email.CC.Add(copia.Trim());
+                email.Subject = assunto;
+                email.Body = string.Join("\r\n", mensagem ?? new string[0]);
+                if (pedeConfirmacao)
+                    email.Headers.Add("Disposition-Notification-To", de);
+
+                if (enviarBoletos)
+                {
+                    var pdf = new MemoryStream();
+                    BoletoPrinter.GerarPDF(pdf);
+                    pdf.Position = 0;
+                    email.Attachments.Add(new Attachment(pdf, "boletos.pdf", "application/pdf"));
+                }
+                foreach (var anexo in anexos ?? new string[0])
+                    if (anexo.Trim().Length > 0)
+                        email.Attachments.Add(new Attachment(anexo.Trim()));
+
+                cliente.EnableSsl = ssl || tls;
+                if (!string.IsNullOrEmpty(smtpUser))
+                    cliente.Credentials = new NetworkCredential(smtpUser, smtpPasswd);
+                cliente.Send(email);
+            }
         }
 
         /// <summary>
