@@ -22,10 +22,10 @@ namespace BoletoDLL.Boleto
         public override string NossoNumero(Titulo titulo)
         {
             var nossoNumero = Campo(titulo.NossoNumero, 13);
-            var numero = nossoNumero + Digito(nossoNumero) + "4";
+            var numero = nossoNumero + DigitoCNR(nossoNumero) + "4";
             var soma = long.Parse(numero) + long.Parse(Campo(titulo.Parent.Cedente.CodigoCedente, 7))
                 + long.Parse(titulo.Vencimento.ToString("ddMMyy"));
-            return numero + Digito(soma.ToString());
+            return numero + DigitoCNR(soma.ToString());
         }
 
         public override string CodigoCedente(Titulo titulo)
@@ -33,7 +33,7 @@ namespace BoletoDLL.Boleto
             return titulo.Parent.Cedente.CodigoCedente;
         }
 
-        private static int Digito(string numero)
+        private static int DigitoCNR(string numero)
         {
             int soma = 0, peso = 9;
             for (int i = numero.Length - 1; i >= 0; i--)
