@@ -44,13 +44,7 @@ namespace BoletoDLL.Boleto
         /// <summary>Modulo 11 with weights 9 down to 2 from the right; the remainder is the digit, 10 is X.</summary>
         private static string DigitoNossoNumero(string numero)
         {
-            int soma = 0, peso = 9;
-            for (int i = numero.Length - 1; i >= 0; i--)
-            {
-                soma += (numero[i] - '0') * peso;
-                peso = peso == 2 ? 9 : peso - 1;
-            }
-            var resto = soma % 11;
+            var resto = Modulo11RestoDecrescente(numero);
             return resto == 10 ? "X" : resto.ToString();
         }
     }

@@ -35,13 +35,7 @@ namespace BoletoDLL.Boleto
 
         private static int DigitoCNR(string numero)
         {
-            int soma = 0, peso = 9;
-            for (int i = numero.Length - 1; i >= 0; i--)
-            {
-                soma += (numero[i] - '0') * peso;
-                peso = peso == 2 ? 9 : peso - 1;
-            }
-            var resto = soma % 11;
+            var resto = Modulo11RestoDecrescente(numero);
             return resto == 10 ? 0 : resto;
         }
     }

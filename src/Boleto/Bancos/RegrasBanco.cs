@@ -125,6 +125,18 @@ namespace BoletoDLL.Boleto
             return soma % 11;
         }
 
+        /// <summary>Remainder of the modulo-11 sum, weights 9 down to 2 from the right.</summary>
+        protected static int Modulo11RestoDecrescente(string numero)
+        {
+            int soma = 0, peso = 9;
+            for (int i = numero.Length - 1; i >= 0; i--)
+            {
+                soma += (numero[i] - '0') * peso;
+                peso = peso == 2 ? 9 : peso - 1;
+            }
+            return soma % 11;
+        }
+
         /// <summary>Modulo-11 check digit 11 - remainder; remainders 0 and 1 give 0.</summary>
         protected static int Modulo11(string numero, int pesoMaximo = 9)
         {
