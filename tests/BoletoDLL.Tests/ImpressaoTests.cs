@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -47,7 +46,8 @@ namespace BoletoDLL.Tests
                 novo = Directory.Exists(pasta) ? Directory.GetFiles(pasta, "*.pdf").Except(antes).FirstOrDefault() : null;
             }
             Assert.NotNull(novo);
-            Thread.Sleep(1000);
+            for (long tamanho = -1; tamanho != new FileInfo(novo).Length; Thread.Sleep(1000))
+                tamanho = new FileInfo(novo).Length;
             Assert.Equal(2, Paginas(novo));
         }
 
