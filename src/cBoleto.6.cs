@@ -313,11 +313,8 @@ namespace BoletoDLL
             if (CedenteBanco == 748) //BANCO SICREDI
             {
                 processando = "Cedente Modalidade";
+                _boleto.Cedente.Modalidade = CedenteCarteira;
             }
-
-            // This runs for every bank and replaces any modality set above with the current
-            // carteira value. Only the Sicoob block below sets it again afterwards.
-            _boleto.Cedente.Modalidade = CedenteCarteira;
 
             if (CedenteBanco == 756) //BANCO SICOOB
             {
@@ -600,8 +597,8 @@ namespace BoletoDLL
             }
             catch (Exception ex)
             {
-                // Any failure while building or sending the slips ends here. The report includes
-                // the step name, and the method returns false.
+                // Any failure while building or sending the slips ends here. Guard raises it to the
+                // caller as an ACBrException naming the step, so the lines after it are not reached.
                 Core.Exceptions.Guard.Against<Core.Exceptions.ACBrException>(true, ex.Message + "\n\rProcessando: " + processando + "\n\r" + ex.InnerException);
                 MessageBox.Show("Erro - EnviaEmail." + "\r\n" + ">> Erro ocorrido em: " + processando + "\r\n" + ex.Message + "\r\n" + ex.InnerException, "CaldeNix - BoletoDLL", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 retorno = false;

@@ -113,8 +113,13 @@ namespace BoletoDLL
 
             // Example: "C:\Dados\arq.rem" gives the folder "C:\Dados" and the name "arq.rem".
             // "C:\Dados\" gives "C:\Dados" and an empty name, so the Remessa subfolder rule below
-            // applies.
+            // applies; so does an existing "C:\Dados", which gets the separator first. A bare
+            // "arq.rem" is written in the current folder.
+            if (Directory.Exists(DiretorioArquivo))
+                DiretorioArquivo += Path.DirectorySeparatorChar;
             DirDestino = Path.GetDirectoryName(DiretorioArquivo);
+            if (DirDestino == string.Empty)
+                DirDestino = ".";
             nomeArquivo = Path.GetFileName(DiretorioArquivo);
 
             if (nomeArquivo != string.Empty)
@@ -520,7 +525,7 @@ namespace BoletoDLL
 
                 string messag;
 
-                messag = string.Format("Remessa gerada com sucesso em: {0}\\{1}", boletoGeraDoc.DirArqRemessa, boletoGeraDoc.NomeArqRemessa);
+                messag = string.Format("Remessa gerada com sucesso em: {0}{1}", boletoGeraDoc.DirArqRemessa, boletoGeraDoc.NomeArqRemessa);
                 // semMSG hides only the success box. The error box below is always shown.
                 if (!semMSG)
                     MessageBox.Show(messag, "CaldeNix - BoletoDLL", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);

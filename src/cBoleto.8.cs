@@ -108,8 +108,13 @@ namespace BoletoDLL
                 msgErro = "Pega Diretório do Arquivo Remessa";
                 // DiretorioArquivo may be either a full file path or a directory. Path.GetFileName
                 // returns an empty string when the path ends in a separator, which is how the
-                // branches below tell the two cases apart.
+                // branches below tell the two cases apart; an existing directory given without it
+                // gets one. A bare file name is written in the current directory.
+                if (Directory.Exists(DiretorioArquivo))
+                    DiretorioArquivo += Path.DirectorySeparatorChar;
                 string dirarq_rem = Path.GetDirectoryName(DiretorioArquivo);
+                if (dirarq_rem == string.Empty)
+                    dirarq_rem = ".";
                 msgErro = "Pega Nome do Arquivo Remessa";
                 nomearq = Path.GetFileName(DiretorioArquivo);
                 // TESTA SE TEM DIRETRIO NO NOME DO ARQUIVO SE NAO TIVER PASTA REMESSA SERA ADICIONADO
@@ -567,8 +572,8 @@ namespace BoletoDLL
                             {
                                 titulo.ValorDesconto = Convert.ToDecimal(blDesconto[0]);
                                 // A value given with no type (for example "5,00|") leaves an empty
-                                // second part, and Convert.ToInt16 throws on it.
-                                if (blDesconto[1] != null)
+                                // second part, which keeps the título's default type.
+                                if (!string.IsNullOrEmpty(blDesconto[1]))
                                 {
                                     titulo.TipoDesconto = Convert.ToInt16(blDesconto[1]);
                                 }
@@ -723,7 +728,7 @@ namespace BoletoDLL
                     msgErro = "Retorna Nome do Arquivo Remessa";
                     NomeArquivo = boletoRemessa.NomeArqRemessa;
 
-                    msgErro = string.Format("Remessa gerada com sucesso em: {0}\\{1}", boletoRemessa.DirArqRemessa, boletoRemessa.NomeArqRemessa);
+                    msgErro = string.Format("Remessa gerada com sucesso em: {0}{1}", boletoRemessa.DirArqRemessa, boletoRemessa.NomeArqRemessa);
                     // semMSG suppresses only the success box. Errors always show a message box,
                     // which blocks the caller until it is closed.
                     if (!semMSG)

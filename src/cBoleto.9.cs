@@ -110,9 +110,13 @@ namespace BoletoDLL
 
             //o diretório chegar em dois formatos: Com o nome do arquivo ou Somente com o caminho (diretório).
             _mensagem = "Pega Diretório do Arquivo Remessa";
-            // DiretorioArquivo may be a full file path or just a folder. GetDirectoryName returns
-            // the parent in both cases, so a bare folder path loses its last segment here.
+            // DiretorioArquivo may be a full file path or just a folder. An existing folder given
+            // without the final separator gets one, so that it is not taken as the file name.
+            if (Directory.Exists(DiretorioArquivo))
+                DiretorioArquivo += Path.DirectorySeparatorChar;
             _Diretorio = Path.GetDirectoryName(DiretorioArquivo);                      //Pega o DIRETÓRIO
+            if (_Diretorio == String.Empty)                                            //Somente o nome: pasta atual
+                _Diretorio = ".";
 
             _mensagem = "Pega Nome do Arquivo Remessa";
             _Arquivo = Path.GetFileName(DiretorioArquivo);                             //Pega o NOME do Arquivo
@@ -699,7 +703,7 @@ namespace BoletoDLL
                 _mensagem = "Retorna Nome do Arquivo Remessa";
                 NomeArquivo = Boleto.NomeArqRemessa;
 
-                String mensagem = String.Format(@"Remessa gerada com sucesso em: {0}\{1}", Boleto.DirArqRemessa, Boleto.NomeArqRemessa);
+                String mensagem = String.Format(@"Remessa gerada com sucesso em: {0}{1}", Boleto.DirArqRemessa, Boleto.NomeArqRemessa);
                 MessageBox.Show(mensagem, "CaldeNix - BoletoDLL", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             catch (Exception e)

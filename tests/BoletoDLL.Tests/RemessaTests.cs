@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using BoletoDLL;
 using BoletoDLL.Boleto;
 using BoletoDLL.Boleto.Enums;
@@ -16,6 +17,17 @@ namespace BoletoDLL.Tests
             var pasta = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(pasta);
             return pasta;
+        }
+
+        /// <summary>Makes the call, closing each message box it shows so that the call goes on.</summary>
+        private static T FechandoCaixas<T>(Func<T> chamada)
+        {
+            using (var relogio = new Timer { Interval = 200 })
+            {
+                relogio.Tick += (s, e) => { foreach (var caixa in Application.OpenForms.Cast<Form>().ToArray()) caixa.Close(); };
+                relogio.Start();
+                return chamada();
+            }
         }
 
         private static string[] RemessaGerar2(int banco, string carteira, cBoleto.eLayoutRemessa layout, string destino, out string nome)
@@ -88,6 +100,24 @@ namespace BoletoDLL.Tests
         }
 
         [Fact]
+        public void RemessaGerar2_com_so_o_nome_grava_na_pasta_atual()
+        {
+            var anterior = Directory.GetCurrentDirectory();
+            var pasta = PastaTemporaria();
+            Directory.SetCurrentDirectory(pasta);
+            try
+            {
+                string nome;
+                RemessaGerar2(237, "09", cBoleto.eLayoutRemessa.CNAB240, "remessa.rem", out nome);
+                Assert.True(File.Exists(Path.Combine(pasta, "remessa.rem")));
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(anterior);
+            }
+        }
+
+        [Fact]
         public void GerarRemessa_recusa_DBT627()
         {
             var componente = new BoletoComponent { LayoutRemessa = LayoutRemessa.DebitoTerceiros627, DirArqRemessa = PastaTemporaria() + "/" };
@@ -95,19 +125,41 @@ namespace BoletoDLL.Tests
             Assert.Contains("DBT627", ex.Message);
         }
 
-        [Fact]
-        public void RemessaGerar_com_so_a_pasta_da_nome_ao_arquivo_na_subpasta_Remessa()
+        [Theory]
+        [InlineData("/")]
+        [InlineData("")]
+        public void RemessaGerar_com_so_a_pasta_da_nome_ao_arquivo_na_subpasta_Remessa(string separadorFinal)
         {
             var pasta = PastaTemporaria();
-            string nome;
-            var ok = new cBoleto().RemessaGerar(1, "3064", "3", "45678", "9", "17019", "2345678", "11222333000181", "Empresa", "Rua A", "1", "",
+            string nome = null;
+            var ok = FechandoCaixas(() => new cBoleto().RemessaGerar(1, "3064", "3", "45678", "9", "17019", "2345678", "11222333000181", "Empresa", "Rua A", "1", "",
                 "Centro", "01001-000", "São Paulo", "SP", "123", "NF-1", "01/12/2026", "10/01/2027", "10,00", cBoleto.eTipoImpressao.bolPadrao,
                 0, 0, 0, "0", "0", "12345678909", "José", "Rua B", "Jardim", "Campinas", "13000-000", "SP", "", "", "", "", "", "0", "DM",
-                cBoleto.eLayoutRemessa.CNAB400, 3, pasta + "/", out nome, "1", "10/01/2027", LicencaDLL: "teste", semMSG: true);
+                cBoleto.eLayoutRemessa.CNAB400, 3, pasta + separadorFinal, out nome, "1", "10/01/2027", LicencaDLL: "teste", semMSG: true));
 
             Assert.True(ok);
             Assert.Equal("CB" + DateTime.Now.ToString("ddMM") + "03.REM", nome);
             Assert.True(File.Exists(Path.Combine(pasta, "Remessa", nome)));
+        }
+
+        [Fact]
+        public void RemessaGerar3_com_a_pasta_sem_separador_grava_na_subpasta_Remessa()
+        {
+            var pasta = PastaTemporaria();
+            string[] nn = { "123" }, doc = { "NF-1" }, emissao = { "01/12/2026" }, venc = { "10/01/2027" }, valor = { "150,00" }, zero = { "0" },
+                tipoMulta = { "2" }, multa = { "2,00" }, cpf = { "12345678909" }, sacado = { "José da Silva" }, end = { "Rua B" }, num = { "2" },
+                vazio = { "" }, bairro = { "Jardim" }, cidade = { "Campinas" }, cep = { "13000-000" }, uf = { "SP" }, parcela = { "1" },
+                ocorrencia = { "01" };
+            string nome = null;
+            var ok = FechandoCaixas(() => new cBoleto().RemessaGerar3(237, "1234", "5", "0012345", "6", "09", "1234567", "11222333000181",
+                "Empresa de Teste", "Rua A", "1", "", "Centro", "01001-000", "São Paulo", "SP", ref nn, ref doc, ref emissao, ref venc, ref valor,
+                cBoleto.eTipoImpressao.bolPadrao, 5, ref tipoMulta, ref multa, 30, ref zero, ref zero, ref cpf, ref sacado, ref end, ref num, ref vazio,
+                ref bairro, ref cidade, ref cep, ref uf, ref vazio, ref vazio, ref vazio, ref vazio, ref vazio, ref zero, ref parcela, ref parcela, ref venc,
+                ref ocorrencia, "DM", cBoleto.eLayoutRemessa.CNAB240, 7, pasta, out nome, LicencaDLL: "teste"));
+
+            Assert.True(ok);
+            Assert.Equal("CB" + DateTime.Now.ToString("ddMM") + "07.REM", nome);
+            Assert.Equal(7, File.ReadAllLines(Path.Combine(pasta, "Remessa", nome)).Length);
         }
     }
 }
