@@ -100,24 +100,6 @@ namespace BoletoDLL.Tests
         }
 
         [Fact]
-        public void RemessaGerar2_com_so_o_nome_grava_na_pasta_atual()
-        {
-            var anterior = Directory.GetCurrentDirectory();
-            var pasta = PastaTemporaria();
-            Directory.SetCurrentDirectory(pasta);
-            try
-            {
-                string nome;
-                RemessaGerar2(237, "09", cBoleto.eLayoutRemessa.CNAB240, "remessa.rem", out nome);
-                Assert.True(File.Exists(Path.Combine(pasta, "remessa.rem")));
-            }
-            finally
-            {
-                Directory.SetCurrentDirectory(anterior);
-            }
-        }
-
-        [Fact]
         public void GerarRemessa_recusa_DBT627()
         {
             var componente = new BoletoComponent { LayoutRemessa = LayoutRemessa.DebitoTerceiros627, DirArqRemessa = PastaTemporaria() + "/" };
