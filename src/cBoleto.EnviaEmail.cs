@@ -577,7 +577,7 @@ namespace BoletoDLL
                     }
                 }
 
-                #endregion Boleto
+                #endregion Sacado/Titulo
 
                 #region Enviar
 

@@ -12,7 +12,7 @@ namespace BoletoDLL
 {
     public partial class cBoleto
     {
-        #region - teste -
+        #region BoletoImprimirSacados2
 
         /// <summary>
         /// Prints one slip per entry of BoletoNossoNumero; every other per-payer array is read at
@@ -393,6 +393,6 @@ namespace BoletoDLL
 
             return true;
         }       
-        #endregion - teste -
+        #endregion BoletoImprimirSacados2
     }
 }

@@ -15,7 +15,7 @@ namespace BoletoDLL
 {
     public partial class cBoleto
     {
-        #region Impressão
+        #region Remessa
 
         /// <summary>
         /// Builds and writes one remittance file from parallel arrays in which index i across every
