@@ -156,7 +156,7 @@ namespace BoletoDLL
                 boletoPrinter.Layout = BoletoDLL.Boleto.Enums.LayoutBoleto.Carne;
 
             if (tipoImpressao == eTipoImpressao.bolCompEntrega)
-                boletoPrinter.Layout = BoletoDLL.Boleto.Enums.LayoutBoleto.ComprovanteEntrega;
+                boletoPrinter.Layout = BoletoDLL.Boleto.Enums.LayoutBoleto.CompEntrega;
 
             if (tipoImpressao == eTipoImpressao.bolFatura)
                 boletoPrinter.Layout = BoletoDLL.Boleto.Enums.LayoutBoleto.Fatura;
@@ -176,7 +176,7 @@ namespace BoletoDLL
                     break;
 
                 case 21:
-                    _boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.BancoDoEstadoDoEspiritoSanto;
+                    _boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Banestes;
                     break;
 
                 case 33:
@@ -196,7 +196,7 @@ namespace BoletoDLL
                     break;
 
                 case 104:
-                    _boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.CaixaSicob;
+                    _boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.CaixaEconomica;
                     break;
 
                 case 237:
@@ -279,8 +279,8 @@ namespace BoletoDLL
             processando = "Cedente UF";
             _boleto.Cedente.UF = CedenteUF.Trim();
 
-            _boleto.Cedente.CaracTitulo = Boleto.Enums.CaracTitulo.TipoSimples;
-            _boleto.Cedente.ResponEmissao = Boleto.Enums.ResponEmissao.CedenteEmite;
+            _boleto.Cedente.CaracTitulo = Boleto.Enums.CaracTitulo.Simples;
+            _boleto.Cedente.ResponEmissao = Boleto.Enums.ResponEmissao.Cedente;
 
             _boleto.Cedente.TipoDocumento = Boleto.Enums.TipoDocumento.Escritural;
 
@@ -549,11 +549,11 @@ namespace BoletoDLL
                         boletoTitulo.DataProtesto = Convert.ToDateTime(cedenteDataVenc).AddDays(diasProtesto);
                         if (BoletoTipoDiasProtesto == 1)
                         {
-                            boletoTitulo.TipoDiasProtesto = Boleto.Enums.TipoDiasIntrucao.DiasCorridos;
+                            boletoTitulo.TipoDiasProtesto = Boleto.Enums.TipoDiasIntrucao.Corridos;
                         }
                         else
                         {
-                            boletoTitulo.TipoDiasProtesto = Boleto.Enums.TipoDiasIntrucao.DiasUteis;
+                            boletoTitulo.TipoDiasProtesto = Boleto.Enums.TipoDiasIntrucao.Uteis;
                         }
                     }
 

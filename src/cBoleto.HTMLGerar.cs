@@ -100,16 +100,16 @@ namespace BoletoDLL
 
                 if (tipoImpressao == eTipoImpressao.bolPadrao)
                 {
-                    fatura.Layout = LayoutBoleto.Padrao;
+                    fatura.Layout = LayoutBoleto.Normal;
                 }
 
-                // Unlisted bank codes fall back to BancoBrasil. The later CedenteBanco checks
+                // Unlisted bank codes fall back to BancoDoBrasil. The later CedenteBanco checks
                 // still compare the raw code, so those fallbacks get none of the bank-specific
                 // handling.
                 switch (CedenteBanco)
                 {
                     case 1:
-                        objBoleto.Banco.TipoCobranca = TipoCobranca.BancoBrasil;
+                        objBoleto.Banco.TipoCobranca = TipoCobranca.BancoDoBrasil;
                         break;
                     case 4:
                         objBoleto.Banco.TipoCobranca = TipoCobranca.BancoDoNordeste;
@@ -124,10 +124,10 @@ namespace BoletoDLL
                         objBoleto.Banco.TipoCobranca = TipoCobranca.Banrisul;
                         break;
                     case 70:
-                        objBoleto.Banco.TipoCobranca = TipoCobranca.BancoBRB;
+                        objBoleto.Banco.TipoCobranca = TipoCobranca.BRB;
                         break;
                     case 85:
-                        objBoleto.Banco.TipoCobranca = TipoCobranca.Cecred;
+                        objBoleto.Banco.TipoCobranca = TipoCobranca.Ailos;
                         break;
                     case 104:
                         objBoleto.Banco.TipoCobranca = TipoCobranca.CaixaEconomica;
@@ -154,7 +154,7 @@ namespace BoletoDLL
                         objBoleto.Banco.TipoCobranca = TipoCobranca.Sicoob;
                         break;
                     default:
-                        objBoleto.Banco.TipoCobranca = TipoCobranca.BancoBrasil;
+                        objBoleto.Banco.TipoCobranca = TipoCobranca.BancoDoBrasil;
                         break;
                 }
 
@@ -174,7 +174,7 @@ namespace BoletoDLL
                 objBoleto.Cedente.CEP = CedenteCEP.Trim();
                 objBoleto.Cedente.Cidade = CedenteCidade.Trim();
                 objBoleto.Cedente.UF = CedenteUF.Trim();
-                objBoleto.Cedente.CaracTitulo = CaracTitulo.TituloSimples;
+                objBoleto.Cedente.CaracTitulo = CaracTitulo.Simples;
                 objBoleto.Cedente.ResponEmissao = ResponEmissao.Cedente;
                 objBoleto.Cedente.TipoDocumento = TipoDocumento.Tradicional;
 
@@ -255,11 +255,11 @@ namespace BoletoDLL
 
                         if (SacadoCNPJCPF.OnlyNumbers().Length == 11)
                         {
-                            objBoletoTitulo.Sacado.Pessoa = Pessoa.PessoaFisica;
+                            objBoletoTitulo.Sacado.Pessoa = Pessoa.Fisica;
                         }
                         else
                         {
-                            objBoletoTitulo.Sacado.Pessoa = Pessoa.PessoaJuridica;
+                            objBoletoTitulo.Sacado.Pessoa = Pessoa.Juridica;
                         }
 
                         objBoletoTitulo.Sacado.NomeSacado = SacadoNome.Trim();

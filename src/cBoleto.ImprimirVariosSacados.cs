@@ -147,7 +147,7 @@ namespace BoletoDLL
                 BFR.Layout = BoletoDLL.Boleto.Enums.LayoutBoleto.Carne;
 
             if (tipoImpressao == eTipoImpressao.bolCompEntrega)
-                BFR.Layout = BoletoDLL.Boleto.Enums.LayoutBoleto.ComprovanteEntrega;
+                BFR.Layout = BoletoDLL.Boleto.Enums.LayoutBoleto.CompEntrega;
 
             if (tipoImpressao == eTipoImpressao.bolFatura)
                 BFR.Layout = BoletoDLL.Boleto.Enums.LayoutBoleto.Fatura;
@@ -155,15 +155,15 @@ namespace BoletoDLL
             if (tipoImpressao == eTipoImpressao.bolPadrao)
                 BFR.Layout = BoletoDLL.Boleto.Enums.LayoutBoleto.Normal;
 
-                // Bank codes with no case fall back to Bb, so an unknown code still prints with
+                // Bank codes with no case fall back to BancoDoBrasil, so an unknown code still prints with
                 // that bank's rules rather than failing.
                 switch (CedenteBanco)
                 {
                     case 1:
-                        boleto.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.Bb;
+                        boleto.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.BancoDoBrasil;
                         break;
                     case 4:
-                        boleto.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.Banese;
+                        boleto.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.BancoDoNordeste;
                         break;
                     case 21:
                         boleto.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.Banestes;
@@ -175,13 +175,13 @@ namespace BoletoDLL
                         boleto.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.Banrisul;
                         break;
                     case 70:
-                        boleto.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.BancoBrasilia;
+                        boleto.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.BRB;
                         break;
                     case 85:
                         boleto.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.Ailos;
                         break;
                     case 104:
-                        boleto.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.Cef;
+                        boleto.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.CaixaEconomica;
                         break;
                     case 237:
                         boleto.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.Bradesco;
@@ -205,7 +205,7 @@ namespace BoletoDLL
                         boleto.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.Sicoob;
                         break;
                     default:
-                        boleto.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.Bb;
+                        boleto.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.BancoDoBrasil;
                         break;
                 }
 
@@ -225,8 +225,8 @@ namespace BoletoDLL
                 boleto.Cedente.CEP = CedenteCEP;
                 boleto.Cedente.Cidade = CedenteCidade.Trim();
                 boleto.Cedente.UF = CedenteUF.Trim();
-                boleto.Cedente.CaracTitulo = BoletoDLL.Boleto.Enums.CaracTitulo.TituloSimples;
-                boleto.Cedente.ResponEmissao = BoletoDLL.Boleto.Enums.ResponEmissao.CedenteEmite;
+                boleto.Cedente.CaracTitulo = BoletoDLL.Boleto.Enums.CaracTitulo.Simples;
+                boleto.Cedente.ResponEmissao = BoletoDLL.Boleto.Enums.ResponEmissao.Cedente;
                 boleto.Cedente.TipoDocumento = BoletoDLL.Boleto.Enums.TipoDocumento.Escritural;
 
                 // Eleven digits after stripping punctuation is treated as a CPF (individual); any
@@ -313,9 +313,9 @@ namespace BoletoDLL
 
                         // Dados do Sacado
                         if (sCnpjCpfSacado.OnlyNumbers().Length == 11)
-                            titulo.Sacado.Pessoa = BoletoDLL.Boleto.Enums.Pessoa.PessoaFisica;
+                            titulo.Sacado.Pessoa = BoletoDLL.Boleto.Enums.Pessoa.Fisica;
                         else
-                            titulo.Sacado.Pessoa = BoletoDLL.Boleto.Enums.Pessoa.PessoaJuridica;
+                            titulo.Sacado.Pessoa = BoletoDLL.Boleto.Enums.Pessoa.Juridica;
 
                         titulo.Sacado.NomeSacado = sNomeSacado.Trim();
                         titulo.Sacado.CNPJCPF = sCnpjCpfSacado.Trim();
@@ -362,9 +362,9 @@ namespace BoletoDLL
                         // in; Parcela comes from the caller's list, and iParcela is only counted.
                         titulo.TotalParcelas = iTotal;
                         if (CedenteAceite == "N")
-                            titulo.Aceite = BoletoDLL.Boleto.Enums.AceiteTitulo.N;
+                            titulo.Aceite = BoletoDLL.Boleto.Enums.AceiteTitulo.Nao;
                         else
-                            titulo.Aceite = BoletoDLL.Boleto.Enums.AceiteTitulo.A;
+                            titulo.Aceite = BoletoDLL.Boleto.Enums.AceiteTitulo.Sim;
 
                         titulo.Carteira = CedenteCarteira;
 
@@ -427,7 +427,7 @@ namespace BoletoDLL
                             }
                             else
                             {
-                                titulo.TipoDiasProtesto = BoletoDLL.Boleto.Enums.TipoDiasIntrucao.UteisOperante;
+                                titulo.TipoDiasProtesto = BoletoDLL.Boleto.Enums.TipoDiasIntrucao.Uteis;
                             }
                         }
 

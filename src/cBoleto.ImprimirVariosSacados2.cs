@@ -97,7 +97,7 @@ namespace BoletoDLL
                 bfr.Layout = BoletoDLL.Boleto.Enums.LayoutBoleto.Carne;
 
             if (tipoImpressao == eTipoImpressao.bolCompEntrega)
-                bfr.Layout = BoletoDLL.Boleto.Enums.LayoutBoleto.ComprovanteEntrega;
+                bfr.Layout = BoletoDLL.Boleto.Enums.LayoutBoleto.CompEntrega;
 
             if (tipoImpressao == eTipoImpressao.bolFatura)
                 bfr.Layout = BoletoDLL.Boleto.Enums.LayoutBoleto.Fatura;
@@ -114,7 +114,7 @@ namespace BoletoDLL
                     boletocomponent.Banco.TipoCobranca = TipoCobranca.BancoDoBrasil;
                     break;
                 case 4:
-                    boletocomponent.Banco.TipoCobranca = TipoCobranca.BNB;
+                    boletocomponent.Banco.TipoCobranca = TipoCobranca.BancoDoNordeste;
                     break;
                 case 21:
                     boletocomponent.Banco.TipoCobranca = TipoCobranca.Banestes;
@@ -129,10 +129,10 @@ namespace BoletoDLL
                     boletocomponent.Banco.TipoCobranca = TipoCobranca.BRB;
                     break;
                 case 85:
-                    boletocomponent.Banco.TipoCobranca = TipoCobranca.AILOS;
+                    boletocomponent.Banco.TipoCobranca = TipoCobranca.Ailos;
                     break;
                 case 104:
-                    boletocomponent.Banco.TipoCobranca = TipoCobranca.Caixa;
+                    boletocomponent.Banco.TipoCobranca = TipoCobranca.CaixaEconomica;
                     break;
                 case 237:
                     boletocomponent.Banco.TipoCobranca = TipoCobranca.Bradesco;
@@ -150,7 +150,7 @@ namespace BoletoDLL
                     boletocomponent.Banco.TipoCobranca = TipoCobranca.Safra;
                     break;
                 case 748:
-                    boletocomponent.Banco.TipoCobranca = TipoCobranca.Sicred;
+                    boletocomponent.Banco.TipoCobranca = TipoCobranca.Sicredi;
                     break;
                 case 756:
                     boletocomponent.Banco.TipoCobranca = TipoCobranca.Sicoob;
@@ -179,15 +179,15 @@ namespace BoletoDLL
             boletocomponent.Cedente.Cidade = CedenteCidade.Trim(); 
             boletocomponent.Cedente.UF = CedenteUF.Trim();
 
-            boletocomponent.Cedente.CaracTitulo = CaracTitulo.TradicionalSemRegistro;
-            boletocomponent.Cedente.ResponEmissao = ResponEmissao.SacadoEmite;
+            boletocomponent.Cedente.CaracTitulo = CaracTitulo.Simples;
+            boletocomponent.Cedente.ResponEmissao = ResponEmissao.Cedente;
             boletocomponent.Cedente.TipoDocumento = TipoDocumento.Escritural;
             // Only digits are counted: 11 digits is taken as an individual, any other length as a
             // company.
             if (CedenteCNPJ.OnlyNumbers().Length == 11)
-                boletocomponent.Cedente.TipoInscricao = PessoaCedente.Pessoa_Fisica;
+                boletocomponent.Cedente.TipoInscricao = PessoaCedente.PessoaFisica;
             else
-                boletocomponent.Cedente.TipoInscricao = PessoaCedente.Pessoa_Juridica;
+                boletocomponent.Cedente.TipoInscricao = PessoaCedente.PessoaJuridica;
 
             // For bank 1 the carteira carries the modalidade in its last 3 characters and the
             // carteira in its first 2. The local CedenteCarteira is shortened here, so every slip
@@ -233,9 +233,9 @@ namespace BoletoDLL
                     // all of them together.
                     BoletoDLL.Boleto.Titulo tulo = boletocomponent.CriarTituloNaLista();
                     if (SacadoCNPJCPF[j].OnlyNumbers().Length == 11)
-                        tulo.Sacado.Pessoa = BoletoDLL.Boleto.Enums.Pessoa.Pessoa_Física;
+                        tulo.Sacado.Pessoa = BoletoDLL.Boleto.Enums.Pessoa.Fisica;
                     else
-                        tulo.Sacado.Pessoa = BoletoDLL.Boleto.Enums.Pessoa.Pessoa_Jurídica;
+                        tulo.Sacado.Pessoa = BoletoDLL.Boleto.Enums.Pessoa.Juridica;
                     
                     tulo.Sacado.NomeSacado = SacadoNome[j].Trim(); 
                     tulo.Sacado.CNPJCPF = SacadoCNPJCPF[j].Trim(); 
@@ -349,9 +349,9 @@ namespace BoletoDLL
                     {
                         tulo.DataProtesto = Convert.ToDateTime(Convert.ToDateTime(BoletoVencimento[j])).AddDays(diasProtesto);
                         if (BoletoTipoDiasProtesto == 1)
-                            tulo.TipoDiasProtesto = TipoDiasIntrucao.CorridosCartorio;
+                            tulo.TipoDiasProtesto = TipoDiasIntrucao.Corridos;
                         else
-                            tulo.TipoDiasProtesto = TipoDiasIntrucao.UteisCartorio; 
+                            tulo.TipoDiasProtesto = TipoDiasIntrucao.Uteis; 
                     }
                     
                     

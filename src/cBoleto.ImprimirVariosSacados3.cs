@@ -149,12 +149,12 @@ namespace BoletoDLL
             // BoletoFastReport was created with.
             if (tipoImpressao == cBoleto.eTipoImpressao.bolCarne)
             {
-                printBoleto.Layout = LayoutBoleto.CarneVertical;
+                printBoleto.Layout = LayoutBoleto.Carne;
             }
 
             if (tipoImpressao == cBoleto.eTipoImpressao.bolCompEntrega)
             {
-                printBoleto.Layout = LayoutBoleto.Retorno;
+                printBoleto.Layout = LayoutBoleto.CompEntrega;
             }
 
             if (tipoImpressao == cBoleto.eTipoImpressao.bolFatura)
@@ -164,7 +164,7 @@ namespace BoletoDLL
 
             if (tipoImpressao == cBoleto.eTipoImpressao.bolPadrao)
             {
-                printBoleto.Layout = LayoutBoleto.PadraoNormal;
+                printBoleto.Layout = LayoutBoleto.Normal;
             }
 
             fase = "Selecionando o Banco/Cedente";
@@ -173,28 +173,28 @@ namespace BoletoDLL
             switch (CedenteBanco)
             {
                 case 1:
-                    imprimirBoleto.Banco.TipoCobranca = TipoCobranca.BancoBrasil;
+                    imprimirBoleto.Banco.TipoCobranca = TipoCobranca.BancoDoBrasil;
                     break;
                 case 4:
-                    imprimirBoleto.Banco.TipoCobranca = TipoCobranca.BanestesAda;
+                    imprimirBoleto.Banco.TipoCobranca = TipoCobranca.BancoDoNordeste;
                     break;
                 case 21:
-                    imprimirBoleto.Banco.TipoCobranca = TipoCobranca.BanestesAlp;
+                    imprimirBoleto.Banco.TipoCobranca = TipoCobranca.Banestes;
                     break;
                 case 33:
                     imprimirBoleto.Banco.TipoCobranca = TipoCobranca.Santander;
                     break;
                 case 41:
-                    imprimirBoleto.Banco.TipoCobranca = TipoCobranca.BanrisulAlp;
+                    imprimirBoleto.Banco.TipoCobranca = TipoCobranca.Banrisul;
                     break;
                 case 70:
-                    imprimirBoleto.Banco.TipoCobranca = TipoCobranca.BrbAlp;
+                    imprimirBoleto.Banco.TipoCobranca = TipoCobranca.BRB;
                     break;
                 case 85:
-                    imprimirBoleto.Banco.TipoCobranca = TipoCobranca.CecreMaster;
+                    imprimirBoleto.Banco.TipoCobranca = TipoCobranca.Ailos;
                     break;
                 case 104:
-                    imprimirBoleto.Banco.TipoCobranca = TipoCobranca.Caixa;
+                    imprimirBoleto.Banco.TipoCobranca = TipoCobranca.CaixaEconomica;
                     break;
                 case 237:
                     imprimirBoleto.Banco.TipoCobranca = TipoCobranca.Bradesco;
@@ -206,7 +206,7 @@ namespace BoletoDLL
                     imprimirBoleto.Banco.TipoCobranca = TipoCobranca.Mercantil;
                     break;
                 case 399:
-                    imprimirBoleto.Banco.TipoCobranca = TipoCobranca.Hsbc;
+                    imprimirBoleto.Banco.TipoCobranca = TipoCobranca.HSBC;
                     break;
                 case 422:
                     imprimirBoleto.Banco.TipoCobranca = TipoCobranca.Safra;
@@ -218,7 +218,7 @@ namespace BoletoDLL
                     imprimirBoleto.Banco.TipoCobranca = TipoCobranca.Sicoob;
                     break;
                 default:
-                    imprimirBoleto.Banco.TipoCobranca = TipoCobranca.BancoBrasil;
+                    imprimirBoleto.Banco.TipoCobranca = TipoCobranca.BancoDoBrasil;
                     break;
             }
 
@@ -254,9 +254,9 @@ namespace BoletoDLL
             imprimirBoleto.Cedente.Cidade = CedenteCidade.Trim().RemoveCe();
             fase = "UF do Cedente";
             imprimirBoleto.Cedente.UF = CedenteUF.Trim();
-            imprimirBoleto.Cedente.CaracTitulo = CaracTitulo.TituloSimples;
+            imprimirBoleto.Cedente.CaracTitulo = CaracTitulo.Simples;
             imprimirBoleto.Cedente.ResponEmissao = ResponEmissao.Cedente;
-            imprimirBoleto.Cedente.TipoDocumento = TipoDocumento.Escritural_DDA;
+            imprimirBoleto.Cedente.TipoDocumento = TipoDocumento.Escritural;
 
             fase = "Tipo Inscrição do Cedente";
             // Eleven digits after removing punctuation means CPF (person); any other length,
@@ -327,11 +327,11 @@ namespace BoletoDLL
                     fase = "Verificando se é CPF ou CNPJ. " + i.ToString() + "\n\rValor: " + SacadoCNPJCPF[i];
                     if (SacadoCNPJCPF[i].OnlyNumbers().Length == 11)
                     {
-                        boletoComponent.Sacado.Pessoa = Boleto.Enums.Pessoa.PessoaFisica;
+                        boletoComponent.Sacado.Pessoa = Boleto.Enums.Pessoa.Fisica;
                     }
                     else
                     {
-                        boletoComponent.Sacado.Pessoa = Boleto.Enums.Pessoa.PessoaJuridica;
+                        boletoComponent.Sacado.Pessoa = Boleto.Enums.Pessoa.Juridica;
                     }
 
                     fase = "Nome do Sacado, Index: " + i.ToString() + "\n\rValor: " + SacadoNome[i].Trim();

@@ -139,10 +139,10 @@ namespace BoletoDLL
                     bfast.Layout = LayoutBoleto.Fatura;
                     break;
                 case eTipoImpressao.bolPadrao:
-                    bfast.Layout = LayoutBoleto.Padrao;
+                    bfast.Layout = LayoutBoleto.Normal;
                     break;
                 default:
-                    bfast.Layout = LayoutBoleto.Padrao;
+                    bfast.Layout = LayoutBoleto.Normal;
                     break;
             }
 
@@ -153,10 +153,10 @@ namespace BoletoDLL
             switch (CedenteBanco)
             {
                 case 001:
-                    bcomp.Banco.TipoCobranca = TipoCobranca.BancoBrasil;
+                    bcomp.Banco.TipoCobranca = TipoCobranca.BancoDoBrasil;
                     break;
                 case 004:
-                    bcomp.Banco.TipoCobranca = TipoCobranca.BanestesSA;
+                    bcomp.Banco.TipoCobranca = TipoCobranca.BancoDoNordeste;
                     break;
                 case 021:
                     bcomp.Banco.TipoCobranca = TipoCobranca.Banestes;
@@ -171,7 +171,7 @@ namespace BoletoDLL
                     bcomp.Banco.TipoCobranca = TipoCobranca.BRB;
                     break;
                 case 085:
-                    bcomp.Banco.TipoCobranca = TipoCobranca.Cecred;
+                    bcomp.Banco.TipoCobranca = TipoCobranca.Ailos;
                     break;
                 case 104:
                     bcomp.Banco.TipoCobranca = TipoCobranca.CaixaEconomica;
@@ -198,7 +198,7 @@ namespace BoletoDLL
                     bcomp.Banco.TipoCobranca = TipoCobranca.Sicoob;
                     break;
                 default:
-                    bcomp.Banco.TipoCobranca = TipoCobranca.BancoBrasil;
+                    bcomp.Banco.TipoCobranca = TipoCobranca.BancoDoBrasil;
                     break;
             }
 
@@ -252,7 +252,7 @@ namespace BoletoDLL
 
 
             bcomp.Cedente.CaracTitulo = CaracTitulo.Simples;
-            bcomp.Cedente.ResponEmissao = ResponEmissao.Cliente;
+            bcomp.Cedente.ResponEmissao = ResponEmissao.Cedente;
             bcomp.Cedente.TipoDocumento = TipoDocumento.Tradicional;
 
             logPasso = "Tipo de Inscrição do Cedente";
@@ -461,11 +461,11 @@ namespace BoletoDLL
                     // or empty, marks the title as accepted.
                     if (CedenteAceite == "N")
                     {
-                        titulo1.Aceite = AceiteTitulo.N;
+                        titulo1.Aceite = AceiteTitulo.Nao;
                     }
                     else
                     {
-                        titulo1.Aceite = AceiteTitulo.A;
+                        titulo1.Aceite = AceiteTitulo.Sim;
                     }
 
 
@@ -536,11 +536,11 @@ namespace BoletoDLL
                         titulo1.DataProtesto = Convert.ToDateTime(dateBoletoVencimento).AddDays(diasProtesto);
                         if (BoletoTipoDiasProtesto == 1)
                         {
-                            titulo1.TipoDiasProtesto = TipoDiasIntrucao.diasCorridos;
+                            titulo1.TipoDiasProtesto = TipoDiasIntrucao.Corridos;
                         }
                         else
                         {
-                            titulo1.TipoDiasProtesto = TipoDiasIntrucao.diasUteis;
+                            titulo1.TipoDiasProtesto = TipoDiasIntrucao.Uteis;
                         }
 
                     }

@@ -148,11 +148,11 @@ namespace BoletoDLL
             }
             if (tipoImpressao == eTipoImpressao.bolCompEntrega)
             {
-                boletoFastReport.Layout = BoletoDLL.Boleto.Enums.LayoutBoleto.ComprovanteEntrega;
+                boletoFastReport.Layout = BoletoDLL.Boleto.Enums.LayoutBoleto.CompEntrega;
             }
             if (tipoImpressao == eTipoImpressao.bolFatura)
             {
-                boletoFastReport.Layout = BoletoDLL.Boleto.Enums.LayoutBoleto.ReciboFatura;
+                boletoFastReport.Layout = BoletoDLL.Boleto.Enums.LayoutBoleto.Fatura;
             }
             if (tipoImpressao == eTipoImpressao.bolPadrao)
             {
@@ -164,11 +164,11 @@ namespace BoletoDLL
             {
                 case 1:
                     //1 - Banco do Brasil
-                    boletoGeraDoc.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.BancoBrasil;
+                    boletoGeraDoc.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.BancoDoBrasil;
                     break;
                 case 4:
                     //4 - Banco do Norte
-                    boletoGeraDoc.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.BancoNorte;
+                    boletoGeraDoc.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.BancoDoNordeste;
                     break;
                 case 21:
                     //21 - Banestes
@@ -176,19 +176,19 @@ namespace BoletoDLL
                     break;
                 case 33:
                     //33 - Banco do Santander
-                    boletoGeraDoc.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.BancoSantander;
+                    boletoGeraDoc.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.Santander;
                     break;
                 case 41:
                     //41 - Banco do RS
-                    boletoGeraDoc.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.BancoRS;
+                    boletoGeraDoc.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.Banrisul;
                     break;
                 case 70:
                     //70 - Banco do Brasília
-                    boletoGeraDoc.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.BancoBRB;
+                    boletoGeraDoc.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.BRB;
                     break;
                 case 85:
                     //85 - Viacredi
-                    boletoGeraDoc.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.Viacredi;
+                    boletoGeraDoc.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.Ailos;
                     break;
                 case 104:
                     //104 - Caixa Econômica
@@ -204,7 +204,7 @@ namespace BoletoDLL
                     break;
                 case 389:
                     //389 - Mercantil do Brasil
-                    boletoGeraDoc.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.MercantilBrasil;
+                    boletoGeraDoc.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.Mercantil;
                     break;
                 case 399:
                     //399 - HSBC
@@ -212,7 +212,7 @@ namespace BoletoDLL
                     break;
                 case 422:
                     //422 - Banco Safra
-                    boletoGeraDoc.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.BancoSafra;
+                    boletoGeraDoc.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.Safra;
                     break;
                 case 748:
                     //748 - Sicredi
@@ -224,7 +224,7 @@ namespace BoletoDLL
                     break;
                 default:
                     //Codigo 1- Banco do Brasil
-                    boletoGeraDoc.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.BancoBrasil;
+                    boletoGeraDoc.Banco.TipoCobranca = BoletoDLL.Boleto.Enums.TipoCobranca.BancoDoBrasil;
                     break;
             }
 
@@ -243,17 +243,17 @@ namespace BoletoDLL
             boletoGeraDoc.Cedente.CEP = CedenteCEP.Trim();
             boletoGeraDoc.Cedente.Cidade = CedenteCidade.Trim().RemoveCe();
             boletoGeraDoc.Cedente.UF = CedenteUF.Trim();
-            boletoGeraDoc.Cedente.CaracTitulo = CaracTitulo.TituloSimples;
+            boletoGeraDoc.Cedente.CaracTitulo = CaracTitulo.Simples;
             
             // Any value other than an uppercase "N", including "n", selects bank emission. The
             // acceptance flag below follows the same rule.
             if (CedenteBancoEmiteBoleto == "N")
             {
-                boletoGeraDoc.Cedente.ResponEmissao = ResponEmissao.ClienteEmite;
+                boletoGeraDoc.Cedente.ResponEmissao = ResponEmissao.Cedente;
             }
             else
             {
-                boletoGeraDoc.Cedente.ResponEmissao = ResponEmissao.BancoEmite;
+                boletoGeraDoc.Cedente.ResponEmissao = ResponEmissao.Banco;
             }
             
             boletoGeraDoc.Cedente.TipoDocumento = TipoDocumento.Escritural;
@@ -347,11 +347,11 @@ namespace BoletoDLL
 
                     if (SacadoCpfCnpj.OnlyNumbers().Length == 11)
                     {
-                        boletoNovo.Sacado.Pessoa = Pessoa.Pessoa_Fisica;
+                        boletoNovo.Sacado.Pessoa = Pessoa.Fisica;
                     }
                     else
                     {
-                        boletoNovo.Sacado.Pessoa = Pessoa.Pessoa_Juridica;
+                        boletoNovo.Sacado.Pessoa = Pessoa.Juridica;
                     }
                     boletoNovo.Sacado.NomeSacado = SacadoNomeBol.Trim().RemoveCe();
                     boletoNovo.Sacado.CNPJCPF = SacadoCpfCnpj.Trim();
@@ -503,7 +503,7 @@ namespace BoletoDLL
                 }
                 if (cnab == eLayoutRemessa.DBT627)
                 {
-                    boletoGeraDoc.LayoutRemessa = BoletoDLL.Boleto.Enums.LayoutRemessa.DebitoTerceiros627;
+                    boletoGeraDoc.LayoutRemessa = BoletoDLL.Boleto.Enums.LayoutRemessa.DBT627;
                 }
 
                 // The file sequence is passed to GerarRemessa through RemessaNumero, separately

@@ -151,7 +151,7 @@ namespace BoletoDLL
                 }
                 if (tipoImpressao == eTipoImpressao.bolCompEntrega)
                 {
-                    boleto.Layout = LayoutBoleto.Entrega;
+                    boleto.Layout = LayoutBoleto.CompEntrega;
                 }
                 if (tipoImpressao == eTipoImpressao.bolFatura)
                 {
@@ -171,52 +171,52 @@ namespace BoletoDLL
                 switch (CedenteBanco)
                 {
                     case 1: // 001
-                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.BancoBrasilBBCobranca;
+                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.BancoDoBrasil;
                         break;
                     case 4: // 004
-                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.BancoBancoNordesteBNB;
+                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.BancoDoNordeste;
                         break;
                     case 21: // 021
-                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.BancoBancoEstadoEspiritoSantoBanestes;
+                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.Banestes;
                         break;
                     case 33: // 033
-                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.BancoSantanderCobranca;
+                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.Santander;
                         break;
                     case 41: // 041
-                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.BancoBancoEstadoRioGrandeSulBanrisul;
+                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.Banrisul;
                         break;
                     case 70: // 070
-                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.BancoBRB;
+                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.BRB;
                         break;
                     case 85: // 085
-                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.BancoCredicoamRS;
+                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.Ailos;
                         break;
                     case 104: // 104
-                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.CaixaEconomicaSigcb;
+                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.CaixaEconomica;
                         break;
                     case 237: // 237
-                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.BancoBradesco;
+                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.Bradesco;
                         break;
                     case 341: // 341
-                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.BancoBancoItauBBA;
+                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.Itau;
                         break;
                     case 389: // 389
-                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.BancoBancoMercantildoBrasilBBA;
+                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.Mercantil;
                         break;
                     case 399: // 399
-                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.BancoBancoHSBCBBA;
+                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.HSBC;
                         break;
                     case 422: // 422
-                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.BancoBancoSafraBBA;
+                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.Safra;
                         break;
                     case 748: // 748
-                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.BancoSicred;
+                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.Sicredi;
                         break;
                     case 756: // 756
-                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.BancoSicoob;
+                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.Sicoob;
                         break;
                     default:
-                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.BancoBrasilBBCobranca;
+                        boletoRemessa.Banco.TipoCobranca = TipoCobranca.BancoDoBrasil;
                         break;
                 }
 
@@ -252,14 +252,14 @@ namespace BoletoDLL
                 boletoRemessa.Cedente.Cidade = CedenteCidade.Trim().RemoveCe();
                 msgErro = "UF do Cedente";
                 boletoRemessa.Cedente.UF = CedenteUF.Trim();
-                boletoRemessa.Cedente.CaracTitulo = CaracTitulo.TituloSimples;
+                boletoRemessa.Cedente.CaracTitulo = CaracTitulo.Simples;
                 if (CedenteBancoEmiteBoleto == "N")
                 {
-                    boletoRemessa.Cedente.ResponEmissao = ResponEmissao.ClienteEmite;
+                    boletoRemessa.Cedente.ResponEmissao = ResponEmissao.Cedente;
                 }
                 else
                 {
-                    boletoRemessa.Cedente.ResponEmissao = ResponEmissao.BancoEmite;
+                    boletoRemessa.Cedente.ResponEmissao = ResponEmissao.Banco;
                 }
                 boletoRemessa.Cedente.TipoDocumento = TipoDocumento.Tradicional;
                 msgErro = "Tipo Inscrição do Cedente";
@@ -268,11 +268,11 @@ namespace BoletoDLL
                 // (company).
                 if (CedenteCNPJ.OnlyNumbers().Length == 11)
                 {
-                    boletoRemessa.Cedente.TipoInscricao = PessoaCedente.Fisica;
+                    boletoRemessa.Cedente.TipoInscricao = PessoaCedente.PessoaFisica;
                 }
                 else
                 {
-                    boletoRemessa.Cedente.TipoInscricao = PessoaCedente.Juridica;
+                    boletoRemessa.Cedente.TipoInscricao = PessoaCedente.PessoaJuridica;
                 }
                 msgErro = "Modalidade do Boleto";
                 // 1 - Banco do Brasil

@@ -153,13 +153,13 @@ namespace BoletoDLL
                     printer.Layout = LayoutBoleto.Carne;
                     break;
                 case eTipoImpressao.bolCompEntrega:
-                    printer.Layout = LayoutBoleto.ComprovanteEntrega;
+                    printer.Layout = LayoutBoleto.CompEntrega;
                     break;
                 case eTipoImpressao.bolFatura:
                     printer.Layout = LayoutBoleto.Fatura;
                     break;
                 case eTipoImpressao.bolPadrao:
-                    printer.Layout = LayoutBoleto.Padrao;
+                    printer.Layout = LayoutBoleto.Normal;
                     break;
             }
 
@@ -189,7 +189,7 @@ namespace BoletoDLL
                     Boleto.Banco.TipoCobranca = TipoCobranca.BRB;
                     break;
                 case 85:
-                    Boleto.Banco.TipoCobranca = TipoCobranca.Cecred;
+                    Boleto.Banco.TipoCobranca = TipoCobranca.Ailos;
                     break;
                 case 104:
                     Boleto.Banco.TipoCobranca = TipoCobranca.CaixaEconomica;
@@ -201,19 +201,19 @@ namespace BoletoDLL
                     Boleto.Banco.TipoCobranca = TipoCobranca.Itau;
                     break;
                 case 389:
-                    Boleto.Banco.TipoCobranca = TipoCobranca.BancoMercantil;
+                    Boleto.Banco.TipoCobranca = TipoCobranca.Mercantil;
                     break;
                 case 399:
                     Boleto.Banco.TipoCobranca = TipoCobranca.HSBC;
                     break;
                 case 422:
-                    Boleto.Banco.TipoCobranca = TipoCobranca.BancoSafra;
+                    Boleto.Banco.TipoCobranca = TipoCobranca.Safra;
                     break;
                 case 748:
                     Boleto.Banco.TipoCobranca = TipoCobranca.Sicredi;
                     break;
                 case 756:
-                    Boleto.Banco.TipoCobranca = TipoCobranca.Bancoob;
+                    Boleto.Banco.TipoCobranca = TipoCobranca.Sicoob;
                     break;
                 default:
                     Boleto.Banco.TipoCobranca = TipoCobranca.BancoDoBrasil;    //Erro!
@@ -270,12 +270,12 @@ namespace BoletoDLL
             _mensagem = "UF do Cedente";
             Boleto.Cedente.UF = CedenteUF.Trim();
 
-            Boleto.Cedente.CaracTitulo = CaracTitulo.TradicionalCobranca;
+            Boleto.Cedente.CaracTitulo = CaracTitulo.Simples;
 
             // Any value other than exactly "N", including "n" or empty, makes the bank responsible
             // for issuing the slip.
             if (CedenteBancoEmiteBoleto == "N")
-                Boleto.Cedente.ResponEmissao = ResponEmissao.Empresa;
+                Boleto.Cedente.ResponEmissao = ResponEmissao.Cedente;
             else
                 Boleto.Cedente.ResponEmissao = ResponEmissao.Banco;
 
@@ -597,11 +597,11 @@ namespace BoletoDLL
                         Titulo.DataProtesto = Convert.ToDateTime(Convert.ToDateTime(BoletoVencimento[i])).AddDays((double)diasProtesto);
                         if (BoletoTipoDiasProtesto == 1)
                         {
-                            Titulo.TipoDiasProtesto = TipoDiasIntrucao.DiasUteis;
+                            Titulo.TipoDiasProtesto = TipoDiasIntrucao.Uteis;
                         }
                         else
                         {
-                            Titulo.TipoDiasProtesto = TipoDiasIntrucao.DiasCorridos;
+                            Titulo.TipoDiasProtesto = TipoDiasIntrucao.Corridos;
                         }
                     }
 
@@ -629,43 +629,43 @@ namespace BoletoDLL
                     switch (BoletoOcorrenciaCodigo[i])
                     {
                         case "01":
-                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.RemessaRegistrar;
+                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.Remessa;
                             break;
                         case "02":
-                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.RemessaBaixar;
+                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.PedidoBaixa;
                             break;
                         case "04":
-                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.RemessaConcederDesconto;
+                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.ConcessaoAbatimento;
                             break;
                         case "05":
-                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.RemessaCancelarDesconto;
+                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.CancelamentoAbatimento;
                             break;
                         case "06":
-                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.RemessaAlterarVencimento;
+                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.AlteracaoVencimento;
                             break;
                         case "08":
-                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.AlteracaoOutrosDados;
+                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.AlteracaoSeuNumero;
                             break;
                         case "09":
-                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.RemessaProtestar;
+                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.PedidoProtesto;
                             break;
                         case "10":
-                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.RemessaCancelarInstrucaoProtesto;
+                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.SustarProtesto;
                             break;
                         case "11":
-                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.RemessaPedidoSustacaoaJudicial;
+                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.OutrasAlteracoes;
                             break;
                         case "12":
-                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.RemessaSustarProtesto;
+                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.AlterarJurosMora;
                             break;
                         case "31":
-                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.RemessaAlterarNumeroControle;
+                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.AlterarOutrosDados;
                             break;
                         case "34":
-                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.RemessaBaixaOperacaoDelcred;
+                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.Baixa;
                             break;
                         default:
-                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.RemessaRegistrar;
+                            Titulo.OcorrenciaOriginal.Tipo = TipoOcorrencia.Remessa;
                             break;
                     }
                 }

@@ -141,13 +141,13 @@ namespace BoletoDLL
                 switch (CedenteBanco)
                 {
                     case 1:
-                        boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Banco_do_Brasil;
+                        boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.BancoDoBrasil;
                         break;
                     case 4:
-                        boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.CEF_SIGCB;
+                        boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.BancoDoNordeste;
                         break;
                     case 21:
-                        boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.BANESTES;
+                        boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Banestes;
                         break;
                     case 33:
                         boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Santander;
@@ -156,13 +156,13 @@ namespace BoletoDLL
                         boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Banrisul;
                         break;
                     case 70:
-                        boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Brb;
+                        boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.BRB;
                         break;
                     case 85:
                         boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Ailos;
                         break;
                     case 104:
-                        boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.CEF_SICOB;
+                        boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.CaixaEconomica;
                         break;
                     case 237:
                         boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Bradesco;
@@ -171,7 +171,7 @@ namespace BoletoDLL
                         boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Itau;
                         break;
                     case 389:
-                        boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Mercantil_do_Brasil;
+                        boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Mercantil;
                         break;
                     case 399:
                         boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.HSBC;
@@ -183,10 +183,10 @@ namespace BoletoDLL
                         boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Sicredi;
                         break;
                     case 756:
-                        boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Bancoob;
+                        boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Sicoob;
                         break;
                     default:
-                        boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Banco_do_Brasil;
+                        boleto.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.BancoDoBrasil;
                         break;
                 }
 
@@ -206,7 +206,7 @@ namespace BoletoDLL
                 boleto.Cedente.CodigoCedente = Convert.ToString(CedenteConvenio);
                 boleto.Cedente.CNPJCPF = CedenteCNPJ;
                 boleto.Cedente.Nome = CedenteNome;
-                boleto.Cedente.CaracTitulo = Boleto.Enums.CaracTitulo.TradicionalCobranca;
+                boleto.Cedente.CaracTitulo = Boleto.Enums.CaracTitulo.Simples;
                 boleto.Cedente.ResponEmissao = Boleto.Enums.ResponEmissao.Cedente;
                 boleto.Cedente.TipoDocumento = Boleto.Enums.TipoDocumento.Tradicional;
 
@@ -454,13 +454,13 @@ namespace BoletoDLL
             switch (CedenteBanco)
             {
                 case 1:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Banco_do_Brasil;
+                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.BancoDoBrasil;
                     break;
                 case 4:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.CEF_SIGCB;
+                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.BancoDoNordeste;
                     break;
                 case 21:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.BANESTES;
+                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Banestes;
                     break;
                 case 33:
                     BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Santander;
@@ -469,13 +469,13 @@ namespace BoletoDLL
                     BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Banrisul;
                     break;
                 case 70:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Brb;
+                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.BRB;
                     break;
                 case 85:
                     BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Ailos;
                     break;
                 case 104:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.CEF_SICOB;
+                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.CaixaEconomica;
                     break;
                 case 237:
                     BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Bradesco;
@@ -484,7 +484,7 @@ namespace BoletoDLL
                     BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Itau;
                     break;
                 case 389:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Mercantil_do_Brasil;
+                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Mercantil;
                     break;
                 case 399:
                     BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.HSBC;
@@ -496,10 +496,10 @@ namespace BoletoDLL
                     BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Sicredi;
                     break;
                 case 756:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Bancoob;
+                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Sicoob;
                     break;
                 default:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Banco_do_Brasil;
+                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.BancoDoBrasil;
                     break;
             }
             
@@ -521,7 +521,7 @@ namespace BoletoDLL
             BoletoForm.Cedente.CEP = CedenteCEP.Trim();
             BoletoForm.Cedente.Cidade = CedenteCidade.Trim();
             BoletoForm.Cedente.UF = CedenteUF.Trim();
-            BoletoForm.Cedente.CaracTitulo = Boleto.Enums.CaracTitulo.TradicionalCobranca;
+            BoletoForm.Cedente.CaracTitulo = Boleto.Enums.CaracTitulo.Simples;
             BoletoForm.Cedente.ResponEmissao = Boleto.Enums.ResponEmissao.Cedente;
             BoletoForm.Cedente.TipoDocumento = Boleto.Enums.TipoDocumento.Tradicional;
 
@@ -607,7 +607,7 @@ namespace BoletoDLL
                     Boletotit.Sacado.Avalista      = SacadoAvalista.Trim();
 
                     // Default payment place names the bank; CEF (104), Itaú, HSBC, Sicredi and
-                    // Bancoob override it with fixed text. CEF_SIGCB (4) keeps the default.
+                    // Bancoob override it with fixed text. BancoDoNordeste (4) keeps the default.
                     Boletotit.LocalPagamento = string.Format("{0} {1}", "Pagar preferêncialmente nas agências do", BoletoForm.Banco.Nome.Trim());
 
                     if (CedenteBanco == 104) //CEF

@@ -23,7 +23,7 @@ namespace BoletoDLL.Boleto
         public string Cidade { get; set; } = "";
         public string UF { get; set; } = "";
         public CaracTitulo CaracTitulo { get; set; } = CaracTitulo.Simples;
-        public ResponEmissao ResponEmissao { get; set; } = ResponEmissao.Cliente;
+        public ResponEmissao ResponEmissao { get; set; } = ResponEmissao.Cedente;
         public TipoDocumento TipoDocumento { get; set; } = TipoDocumento.Tradicional;
         public PessoaCedente TipoInscricao { get; set; } = PessoaCedente.PessoaJuridica;
         public string Modalidade { get; set; } = "";

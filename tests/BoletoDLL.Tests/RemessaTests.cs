@@ -102,7 +102,7 @@ namespace BoletoDLL.Tests
         [Fact]
         public void GerarRemessa_recusa_DBT627()
         {
-            var componente = new BoletoComponent { LayoutRemessa = LayoutRemessa.DebitoTerceiros627, DirArqRemessa = PastaTemporaria() + "/" };
+            var componente = new BoletoComponent { LayoutRemessa = LayoutRemessa.DBT627, DirArqRemessa = PastaTemporaria() + "/" };
             var ex = Assert.Throws<ACBrException>(() => componente.GerarRemessa(1));
             Assert.Contains("DBT627", ex.Message);
         }

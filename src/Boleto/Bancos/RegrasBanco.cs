@@ -67,23 +67,23 @@ namespace BoletoDLL.Boleto
         /// <summary>The rules of the bank a TipoCobranca names.</summary>
         public static RegrasBanco Criar(TipoCobranca tipo)
         {
-            switch ((int)tipo)
+            switch (tipo)
             {
-                case 1: return new BancoBrasil();
-                case 4: return new BancoNordeste();
-                case 21: return new BancoBanestes();
-                case 33: return new BancoSantander();
-                case 41: return new BancoBanrisul();
-                case 70: return new BancoBRB();
-                case 85: return new BancoAilos();
-                case 104: return new BancoCaixa();
-                case 237: return new BancoBradesco();
-                case 341: return new BancoItau();
-                case 389: return new BancoMercantil();
-                case 399: return new BancoHSBC();
-                case 422: return new BancoSafra();
-                case 748: return new BancoSicredi();
-                case 756: return new BancoSicoob();
+                case TipoCobranca.BancoDoBrasil: return new BancoBrasil();
+                case TipoCobranca.BancoDoNordeste: return new BancoNordeste();
+                case TipoCobranca.Banestes: return new BancoBanestes();
+                case TipoCobranca.Santander: return new BancoSantander();
+                case TipoCobranca.Banrisul: return new BancoBanrisul();
+                case TipoCobranca.BRB: return new BancoBRB();
+                case TipoCobranca.Ailos: return new BancoAilos();
+                case TipoCobranca.CaixaEconomica: return new BancoCaixa();
+                case TipoCobranca.Bradesco: return new BancoBradesco();
+                case TipoCobranca.Itau: return new BancoItau();
+                case TipoCobranca.Mercantil: return new BancoMercantil();
+                case TipoCobranca.HSBC: return new BancoHSBC();
+                case TipoCobranca.Safra: return new BancoSafra();
+                case TipoCobranca.Sicredi: return new BancoSicredi();
+                case TipoCobranca.Sicoob: return new BancoSicoob();
                 default: throw new ArgumentOutOfRangeException(nameof(tipo), "Banco não suportado: " + tipo);
             }
         }
