@@ -82,40 +82,40 @@ namespace BoletoDLL
 
             processando = "Array, Email Mensagem";
             // The mail body is given as lines separated by '|'.
-            string[] msg = mensagem.Split(Convert.ToChar("|"));
+            string[] msg = mensagem.Split('|');
 
             processando = "Array, Email CC";
-            string[] ccArray = (CC ?? string.Empty).Split(Convert.ToChar(";"));
+            string[] ccArray = (CC ?? string.Empty).Split(';');
 
             processando = "Array, Email Anexos";
-            string[] anexosArray = (anexos ?? string.Empty).Split(Convert.ToChar(";")); 
+            string[] anexosArray = (anexos ?? string.Empty).Split(';'); 
 
             processando = "Array, Boleto Numero Documento";
-            string[] BoletoNumDoc = BoletoNumDocumento.Split(Convert.ToChar(";"));
+            string[] BoletoNumDoc = BoletoNumDocumento.Split(';');
 
             processando = "Array, Boleto Nosso Numero";
-            string[] BoletoNossoNum = BoletoNossoNumero.Split(Convert.ToChar(";"));
+            string[] BoletoNossoNum = BoletoNossoNumero.Split(';');
 
             processando = "Array, Boleto Parcela Numero";
-            string[] BoletoSeuNum = BoletoParcelaNumero.Split(Convert.ToChar(";"));
+            string[] BoletoSeuNum = BoletoParcelaNumero.Split(';');
 
             processando = "Array, Boleto Data Documento";
-            string[] BoletoDtDoc = BoletoDataDocumento.Split(Convert.ToChar(";"));
+            string[] BoletoDtDoc = BoletoDataDocumento.Split(';');
 
             processando = "Array, Boleto Data Vencimento";
-            string[] BoletoDtVenc = BoletoVencimento.Split(Convert.ToChar(";"));
+            string[] BoletoDtVenc = BoletoVencimento.Split(';');
 
             processando = "Array, Boleto Valor Documento";
-            string[] BoletoVlrDoc = BoletoValor.Split(Convert.ToChar(";"));
+            string[] BoletoVlrDoc = BoletoValor.Split(';');
 
             processando = "Array, Boleto Juros Dia";
-            string[] BoletoValorJurosDia = valorJurosDia.Split(Convert.ToChar(";"));
+            string[] BoletoValorJurosDia = valorJurosDia.Split(';');
 
             processando = "Array, Boleto Valor Desconto";
-            string[] BoletoValorDesconto = valorDesconto.Split(Convert.ToChar(";"));
+            string[] BoletoValorDesconto = valorDesconto.Split(';');
 
             processando = "Boleto Valor Acrescimo";
-            string[] BoletoValorAcrescimo = valorAcrescimo.Split(Convert.ToChar(";"));
+            string[] BoletoValorAcrescimo = valorAcrescimo.Split(';');
 
             processando = "Array, Boleto Data Mora/Juros";
             if (BoletoDataMoraJuros.Length == 0)
@@ -123,7 +123,7 @@ namespace BoletoDLL
 
             // When BoletoDataMoraJuros is empty, the whole due-date list is reused, so the
             // interest date of each slip equals its own due date, index by index.
-            string[] BoletoDataMJ = BoletoDataMoraJuros.Split(Convert.ToChar(";"));
+            string[] BoletoDataMJ = BoletoDataMoraJuros.Split(';');
 
             #region Configura DLL
             //Declara Booleto
@@ -247,10 +247,10 @@ namespace BoletoDLL
             _boleto.Cedente.ContaDigito = CedenteContaDV;
 
             processando = "Cedente Convenio";
-            _boleto.Cedente.Convenio = Convert.ToString(CedenteConvenio);
+            _boleto.Cedente.Convenio = CedenteConvenio;
 
             processando = "Cedente Codigo Cedente";
-            _boleto.Cedente.CodigoCedente = Convert.ToString(CedenteConvenio);
+            _boleto.Cedente.CodigoCedente = CedenteConvenio;
 
             processando = "Cedente CNPJ";
             _boleto.Cedente.CNPJCPF = CedenteCNPJ;
@@ -445,7 +445,7 @@ namespace BoletoDLL
                     qtdTitulos++;
 
                     processando = "Boleto, Parcela Numero";
-                    boletoTitulo.Parcela = Convert.ToInt16(cedenteSeuNumero);
+                    boletoTitulo.Parcela = cedenteSeuNumero;
 
                     processando = "Boleto, Parcela Total";
                     // Every slip shares the same total, the count of document numbers, so
@@ -504,7 +504,7 @@ namespace BoletoDLL
                     boletoTitulo.SeuNumero = cedenteNumDoc.Trim();
 
                     processando = "Boleto, Valor Documento";
-                    boletoTitulo.ValorDocumento = Convert.ToDecimal(cedenteVlrDoc);
+                    boletoTitulo.ValorDocumento = cedenteVlrDoc;
 
 
                     processando = "Boleto, Valor Acrescimo";
@@ -546,7 +546,7 @@ namespace BoletoDLL
                     // the 15th.
                     if (diasProtesto > 0 && BoletoTipoDiasProtesto < 3)
                     {
-                        boletoTitulo.DataProtesto = Convert.ToDateTime(cedenteDataVenc).AddDays(diasProtesto);
+                        boletoTitulo.DataProtesto = cedenteDataVenc.AddDays(diasProtesto);
                         if (BoletoTipoDiasProtesto == 1)
                         {
                             boletoTitulo.TipoDiasProtesto = Boleto.Enums.TipoDiasIntrucao.Corridos;

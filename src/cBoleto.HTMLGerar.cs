@@ -46,16 +46,16 @@ namespace BoletoDLL
                 // to instalment i. BoletoNumDocumento sets the count, and every other list needs
                 // at least that many entries. A shorter list, or an empty or unparsable entry,
                 // throws inside the try and the call returns false.
-                string[] arrBoletoNumDocumento = BoletoNumDocumento.Split(Convert.ToChar(";"));
-                string[] arrBoletoNossoNumero = BoletoNossoNumero.Split(Convert.ToChar(";"));
-                string[] arrBoletoParcelaNumero = BoletoParcelaNumero.Split(Convert.ToChar(";"));
-                string[] arrBoletoDataDocumento = BoletoDataDocumento.Split(Convert.ToChar(";"));
-                string[] arrBoletoVencimento = BoletoVencimento.Split(Convert.ToChar(";"));
-                string[] arrBoletoValor = BoletoValor.Split(Convert.ToChar(";"));
-                string[] arrValorJurosDia = valorJurosDia.Split(Convert.ToChar(";"));
-                string[] arrValorDesconto = valorDesconto.Split(Convert.ToChar(";"));
-                string[] arrValorAcrescimo = valorAcrescimo.Split(Convert.ToChar(";"));
-                string[] arrBoletoDataMoraJuros = BoletoDataMoraJuros.Split(Convert.ToChar(";"));
+                string[] arrBoletoNumDocumento = BoletoNumDocumento.Split(';');
+                string[] arrBoletoNossoNumero = BoletoNossoNumero.Split(';');
+                string[] arrBoletoParcelaNumero = BoletoParcelaNumero.Split(';');
+                string[] arrBoletoDataDocumento = BoletoDataDocumento.Split(';');
+                string[] arrBoletoVencimento = BoletoVencimento.Split(';');
+                string[] arrBoletoValor = BoletoValor.Split(';');
+                string[] arrValorJurosDia = valorJurosDia.Split(';');
+                string[] arrValorDesconto = valorDesconto.Split(';');
+                string[] arrValorAcrescimo = valorAcrescimo.Split(';');
+                string[] arrBoletoDataMoraJuros = BoletoDataMoraJuros.Split(';');
 
                 BoletoFastReport fatura = new BoletoFastReport();
                 BoletoComponent objBoleto = new BoletoComponent();
@@ -163,8 +163,8 @@ namespace BoletoDLL
                 objBoleto.Cedente.Conta = CedenteConta;
                 objBoleto.Cedente.ContaDigito = CedenteContaDV;
                 // The convênio doubles as CodigoCedente for every bank, not only for 399.
-                objBoleto.Cedente.Convenio = Convert.ToString(CedenteConvenio);
-                objBoleto.Cedente.CodigoCedente = Convert.ToString(CedenteConvenio);
+                objBoleto.Cedente.Convenio = CedenteConvenio;
+                objBoleto.Cedente.CodigoCedente = CedenteConvenio;
                 objBoleto.Cedente.CNPJCPF = CedenteCNPJ;
                 objBoleto.Cedente.Nome = CedenteNome.Trim();
                 objBoleto.Cedente.Logradouro = CedenteLogradouro.Trim();
@@ -350,7 +350,7 @@ namespace BoletoDLL
 
                         objBoletoTitulo.NumeroDocumento = strBoletoNumDocumento.Trim();
                         objBoletoTitulo.SeuNumero = strBoletoNumDocumento.Trim();
-                        objBoletoTitulo.ValorDocumento = Convert.ToDecimal(vlrBoletoValor);
+                        objBoletoTitulo.ValorDocumento = vlrBoletoValor;
                         objBoletoTitulo.ValorDespesaCobranca = Convert.ToDecimal(vlrValorAcrescimo);
                         objBoletoTitulo.ValorMoraJuros = Convert.ToDecimal(vlrValorJurosDia);
                         objBoletoTitulo.ValorDesconto = Convert.ToDecimal(vlrValorDesconto);
@@ -373,7 +373,7 @@ namespace BoletoDLL
                         // means business days.
                         if (diasProtesto > 0 && BoletoTipoDiasProtesto < 3)
                         {
-                            objBoletoTitulo.DataProtesto = Convert.ToDateTime(dteBoletoVencimento).AddDays(diasProtesto);
+                            objBoletoTitulo.DataProtesto = dteBoletoVencimento.AddDays(diasProtesto);
                             if (BoletoTipoDiasProtesto == 1)
                             {
                                 objBoletoTitulo.TipoDiasProtesto = TipoDiasIntrucao.Corridos;
@@ -401,7 +401,7 @@ namespace BoletoDLL
                         }
                     }
 
-                    fatura.SoftwareHouse = "CaldeNix - Componente de Emissão de Boleto Bancário".Trim();
+                    fatura.SoftwareHouse = "CaldeNix - Componente de Emissão de Boleto Bancário";
                     fatura.MostrarPreview = false;
                     fatura.NumCopias = 1;
                     fatura.NomeArquivo = NomeArquivo;

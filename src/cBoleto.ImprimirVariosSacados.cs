@@ -79,25 +79,25 @@ namespace BoletoDLL
         // Slip count comes from BoletoNumDocumento; every other ';' list must have at least as
         // many entries, otherwise indexing inside the loop throws and the whole batch is
         // abandoned. An empty string still yields one empty entry, so one slip is attempted.
-        string[] boletoNumDocumento = BoletoNumDocumento.Split(Convert.ToChar(";"));
-        string[] boletoNossoNumero = BoletoNossoNumero.Split(Convert.ToChar(";"));
-        string[] boletoParcelaNumero = BoletoParcelaNumero.Split(Convert.ToChar(";"));
-        string[] boletoDataDocumento = BoletoDataDocumento.Split(Convert.ToChar(";"));
-        string[] boletoVencimento = BoletoVencimento.Split(Convert.ToChar(";"));
-        string[] boletoValor = BoletoValor.Split(Convert.ToChar(";"));
-        string[] valorJurosAoDia = valorJurosDia.Split(Convert.ToChar(";"));
-        string[] valorDescontos = valorDesconto.Split(Convert.ToChar(";"));
-        string[] valorAcrescimos = valorAcrescimo.Split(Convert.ToChar(";"));
-        string[] dataMoraJuros = BoletoDataMoraJuros.Split(Convert.ToChar(";"));
-        string[] sacadoCNPJCPF = SacadoCNPJCPF.Split(Convert.ToChar(";"));
-        string[] sacadoNome = SacadoNome.Split(Convert.ToChar(";"));
-        string[] sacadoEndereco = SacadoEndereco.Split(Convert.ToChar(";"));
-        string[] sacadoBairro = SacadoBairro.Split(Convert.ToChar(";"));
-        string[] sacadoCidade = SacadoCidade.Split(Convert.ToChar(";"));
-        string[] sacadoCEP= SacadoCEP.Split(Convert.ToChar(";"));
-        string[] sacadoUF = SacadoUF.Split(Convert.ToChar(";"));
-        string[] sacadoEmail = SacadoEmail.Split(Convert.ToChar(";"));
-        string[] sacadoAvalista = SacadoAvalista.Split(Convert.ToChar(";"));
+        string[] boletoNumDocumento = BoletoNumDocumento.Split(';');
+        string[] boletoNossoNumero = BoletoNossoNumero.Split(';');
+        string[] boletoParcelaNumero = BoletoParcelaNumero.Split(';');
+        string[] boletoDataDocumento = BoletoDataDocumento.Split(';');
+        string[] boletoVencimento = BoletoVencimento.Split(';');
+        string[] boletoValor = BoletoValor.Split(';');
+        string[] valorJurosAoDia = valorJurosDia.Split(';');
+        string[] valorDescontos = valorDesconto.Split(';');
+        string[] valorAcrescimos = valorAcrescimo.Split(';');
+        string[] dataMoraJuros = BoletoDataMoraJuros.Split(';');
+        string[] sacadoCNPJCPF = SacadoCNPJCPF.Split(';');
+        string[] sacadoNome = SacadoNome.Split(';');
+        string[] sacadoEndereco = SacadoEndereco.Split(';');
+        string[] sacadoBairro = SacadoBairro.Split(';');
+        string[] sacadoCidade = SacadoCidade.Split(';');
+        string[] sacadoCEP= SacadoCEP.Split(';');
+        string[] sacadoUF = SacadoUF.Split(';');
+        string[] sacadoEmail = SacadoEmail.Split(';');
+        string[] sacadoAvalista = SacadoAvalista.Split(';');
 
             BoletoFastReport BFR = new BoletoFastReport();
                                                                                                
@@ -213,8 +213,8 @@ namespace BoletoDLL
                 boleto.Cedente.AgenciaDigito = CedenteAgDV;
                 boleto.Cedente.Conta = CedenteConta;
                 boleto.Cedente.ContaDigito = CedenteContaDV;
-                boleto.Cedente.Convenio = Convert.ToString(CedenteConvenio);
-                boleto.Cedente.CodigoCedente = Convert.ToString(CedenteConvenio);
+                boleto.Cedente.Convenio = CedenteConvenio;
+                boleto.Cedente.CodigoCedente = CedenteConvenio;
                 boleto.Cedente.CNPJCPF = CedenteCNPJ;
                 boleto.Cedente.Nome = CedenteNome.Trim();
 
@@ -398,7 +398,7 @@ namespace BoletoDLL
 
                         titulo.NumeroDocumento = sNumDocumento.Trim();
                         titulo.SeuNumero = sNumDocumento.Trim();
-                        titulo.ValorDocumento = Convert.ToDecimal(valorBoleto);
+                        titulo.ValorDocumento = valorBoleto;
                         titulo.ValorDespesaCobranca = Convert.ToDecimal(dbVlrAcrescimos);
                         titulo.ValorMoraJuros = Convert.ToDecimal(dbVlrJurosAoDia);
                         titulo.ValorDesconto = Convert.ToDecimal(dbVlrDescontos);
@@ -420,7 +420,7 @@ namespace BoletoDLL
                         // 3 or more leaves protest unset.
                         if ((diasProtesto > 0) & (BoletoTipoDiasProtesto < 3))
                         {
-                            titulo.DataProtesto = Convert.ToDateTime(datavenc).AddDays(Convert.ToDouble(diasProtesto));
+                            titulo.DataProtesto = datavenc.AddDays(diasProtesto);
                             if (BoletoTipoDiasProtesto == 1)
                             {
                                 titulo.TipoDiasProtesto = BoletoDLL.Boleto.Enums.TipoDiasIntrucao.Corridos;
@@ -448,7 +448,7 @@ namespace BoletoDLL
                     }
 
 
-                    BFR.SoftwareHouse = "CaldeNix - Componente de Emissão de Boleto Bancário".Trim();
+                    BFR.SoftwareHouse = "CaldeNix - Componente de Emissão de Boleto Bancário";
 
                     // Preview is the default. Direct printing turns off both preview and the setup
                     // dialog and sends output to the named printer.

@@ -167,8 +167,8 @@ namespace BoletoDLL
             boletocomponent.Cedente.ContaDigito = CedenteContaDV;
             // The same agreement value fills both Convenio and CodigoCedente; the branch for 399
             // below sets CodigoCedente again to the same value.
-            boletocomponent.Cedente.Convenio = Convert.ToString(CedenteConvenio); 
-            boletocomponent.Cedente.CodigoCedente = Convert.ToString(CedenteConvenio);
+            boletocomponent.Cedente.Convenio = CedenteConvenio; 
+            boletocomponent.Cedente.CodigoCedente = CedenteConvenio;
             boletocomponent.Cedente.CNPJCPF = CedenteCNPJ; 
             boletocomponent.Cedente.Nome = CedenteNome.Trim(); 
             boletocomponent.Cedente.Logradouro = CedenteLogradouro.Trim(); 
@@ -253,7 +253,7 @@ namespace BoletoDLL
                     // optional.
                     if (SacadoAvalista.Length != 0 && SacadoAvalista[j] != string.Empty)
                     {
-                        string[] avalista = SacadoAvalista[j].Split(Convert.ToChar("|"));
+                        string[] avalista = SacadoAvalista[j].Split('|');
                         if (avalista[0] != null)
                             tulo.Sacado.Avalista = avalista[0].Trim().RemoveCe().Left(40).FillLeft(40, ' ');
                         if (avalista.Length > 1 && avalista[1] != null)
@@ -369,7 +369,7 @@ namespace BoletoDLL
                 }
 
                 
-                bfr.SoftwareHouse = "CaldeNix - Componente de Emissão de Boleto Bancário".Trim();
+                bfr.SoftwareHouse = "CaldeNix - Componente de Emissão de Boleto Bancário";
                 // Preview is the default. Direct printing turns off both preview and the printer
                 // dialog and sends the job to the named printer.
                 bfr.MostrarPreview = true;

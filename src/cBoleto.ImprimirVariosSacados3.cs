@@ -231,11 +231,11 @@ namespace BoletoDLL
             fase = "ContaDV do Cedente";
             imprimirBoleto.Cedente.ContaDigito = CedenteContaDV;
             fase = "Convênio do Cedente";
-            imprimirBoleto.Cedente.Convenio = Convert.ToString(CedenteConvenio);
+            imprimirBoleto.Cedente.Convenio = CedenteConvenio;
             fase = "CódigoCedente do Cedente";
             // Convenio fills both Convenio and CodigoCedente, so for 399 the assignment further
             // down writes the same value a second time.
-            imprimirBoleto.Cedente.CodigoCedente = Convert.ToString(CedenteConvenio);
+            imprimirBoleto.Cedente.CodigoCedente = CedenteConvenio;
             fase = "CNPJ/CPF do Cedente";
             imprimirBoleto.Cedente.CNPJCPF = CedenteCNPJ;
             fase = "Nome do Cedente";
@@ -362,7 +362,7 @@ namespace BoletoDLL
                         fase = "Avalista do Sacado, Index: " + i.ToString();
                         // The value is expected as "Name|CPF/CNPJ". The name is cut to 40
                         // characters and padded to 40; a value without a '|' sets only the name.
-                        string[] avalista = SacadoAvalista[i].Split(Convert.ToChar("|"));
+                        string[] avalista = SacadoAvalista[i].Split('|');
                         if (avalista[0] != null)
                         {
                             fase = "Avalista do Sacado, Index: " + i.ToString();
@@ -487,13 +487,13 @@ namespace BoletoDLL
                     if (BoletoTipoMulta[i] == "1")
                     {
                         fase = "Valor da Multa, Index: " + i.ToString();
-                        boletoComponent.CodigoMora = Convert.ToChar("1");
+                        boletoComponent.CodigoMora = '1';
                         boletoComponent.ValorMulta = Convert.ToDecimal(BoletoMulta[i]);
                     }
                     else
                     {
                         fase = "Valor Percentual Multa, Index: " + i.ToString();
-                        boletoComponent.CodigoMora = Convert.ToChar("2");
+                        boletoComponent.CodigoMora = '2';
                         boletoComponent.PercentualMulta = Convert.ToDecimal(BoletoMulta[i]);
                     }
 
@@ -561,7 +561,7 @@ namespace BoletoDLL
                     ++i;
                 }
 
-                printBoleto.SoftwareHouse = "CaldeNix - Componente de Emissão de Boleto Bancário".Trim();
+                printBoleto.SoftwareHouse = "CaldeNix - Componente de Emissão de Boleto Bancário";
                 printBoleto.MostrarPreview = true;
                 // Direct printing turns off both preview and the printer dialog and sends to
                 // nomeImpressora. Otherwise preview is shown and the printer name is ignored.

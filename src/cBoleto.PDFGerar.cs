@@ -62,34 +62,34 @@ namespace BoletoDLL
             logPasso = "Montando array Número Documento";
             // An empty string still splits into one empty item, so there is always at least one
             // instalment. That item then fails to parse as a date or number inside the loop.
-            string[] BoletoNumDocumentoArray = BoletoNumDocumento.Split(System.Convert.ToChar(";"));
+            string[] BoletoNumDocumentoArray = BoletoNumDocumento.Split(';');
 
             logPasso = "Montando array Nosso Número";
-            string[] BoletoNossoNumeroArray = BoletoNossoNumero.Split(System.Convert.ToChar(";"));
+            string[] BoletoNossoNumeroArray = BoletoNossoNumero.Split(';');
 
             logPasso = "Montando array Número Parcela";
-            string[] BoletoParcelaNumeroArray = BoletoParcelaNumero.Split(System.Convert.ToChar(";"));
+            string[] BoletoParcelaNumeroArray = BoletoParcelaNumero.Split(';');
 
             logPasso = "Montando array Data Documento";
-            string[] BoletoDataDocumentoArray = BoletoDataDocumento.Split(System.Convert.ToChar(";"));
+            string[] BoletoDataDocumentoArray = BoletoDataDocumento.Split(';');
 
             logPasso = "Montando array Vencimento Documento";
-            string[] BoletoVencimentoArray = BoletoVencimento.Split(System.Convert.ToChar(";"));
+            string[] BoletoVencimentoArray = BoletoVencimento.Split(';');
 
             logPasso = "Montando array Valor Documento";
-            string[] BoletoValorArray = BoletoValor.Split(System.Convert.ToChar(";"));
+            string[] BoletoValorArray = BoletoValor.Split(';');
 
             logPasso = "Montando array Juros Diário";
-            string[] valorJurosDiaArray = valorJurosDia.Split(System.Convert.ToChar(";"));
+            string[] valorJurosDiaArray = valorJurosDia.Split(';');
 
             logPasso = "Montando array Valor Desconto";
-            string[] valroDescontoArray = valorDesconto.Split(System.Convert.ToChar(";"));
+            string[] valroDescontoArray = valorDesconto.Split(';');
 
             logPasso = "Montando array Valor Acréscimo";
-            string[] valorAcrescimoArray = valorAcrescimo.Split(System.Convert.ToChar(";"));
+            string[] valorAcrescimoArray = valorAcrescimo.Split(';');
 
             logPasso = "Montando array Data Mora/Juros";
-            string[] BoletoDataMoraJurosArray = BoletoDataMoraJuros.Split(System.Convert.ToChar(";"));
+            string[] BoletoDataMoraJurosArray = BoletoDataMoraJuros.Split(';');
 
 
 
@@ -216,12 +216,12 @@ namespace BoletoDLL
             bcomp.Cedente.ContaDigito = CedenteContaDV;
 
             logPasso = "Convênio do Cedente";
-            bcomp.Cedente.Convenio = Convert.ToString(CedenteConvenio);
+            bcomp.Cedente.Convenio = CedenteConvenio;
 
             logPasso = "Código do Cedente";
             // The same convênio value fills both Convenio and CodigoCedente. The HSBC branch below
             // sets CodigoCedente again with the raw string.
-            bcomp.Cedente.CodigoCedente = Convert.ToString(CedenteConvenio);
+            bcomp.Cedente.CodigoCedente = CedenteConvenio;
 
             logPasso = "CNPJ/CPF do Cedente";
             bcomp.Cedente.CNPJCPF = CedenteCNPJ;
@@ -509,7 +509,7 @@ namespace BoletoDLL
 
                     titulo1.NumeroDocumento = strBoletoNumDocumento.Trim();
                     titulo1.SeuNumero = strBoletoNumDocumento.Trim();
-                    titulo1.ValorDocumento = Convert.ToDecimal(decBoletoValor);
+                    titulo1.ValorDocumento = decBoletoValor;
                     titulo1.ValorDespesaCobranca = Convert.ToDecimal(dblValorAcrescimo);
                     // The daily interest value is stored as the mora amount. The discount and
                     // abatement dates are both set to the due date.
@@ -533,7 +533,7 @@ namespace BoletoDLL
                     // calendar addition.
                     if( diasProtesto > 0 && BoletoTipoDiasProtesto < 3 )
                     {
-                        titulo1.DataProtesto = Convert.ToDateTime(dateBoletoVencimento).AddDays(diasProtesto);
+                        titulo1.DataProtesto = dateBoletoVencimento.AddDays(diasProtesto);
                         if (BoletoTipoDiasProtesto == 1)
                         {
                             titulo1.TipoDiasProtesto = TipoDiasIntrucao.Corridos;
@@ -564,7 +564,7 @@ namespace BoletoDLL
                 }
 
 
-                bfast.SoftwareHouse = "ElvodorSoft - Componente de Emissão de Boleto Bancário".Trim();
+                bfast.SoftwareHouse = "ElvodorSoft - Componente de Emissão de Boleto Bancário";
                 // These settings apply to the whole print run, so they are set once after all
                 // titles have been added.
                 bfast.MostrarPreview = true;

@@ -58,26 +58,26 @@ namespace BoletoDLL
             // The splits run before the try block, so a null list throws straight to the caller
             // instead of returning false. Empty entries are kept, so "a;;b" gives three items and
             // a trailing ';' adds an empty one, which the date and number conversions then reject.
-            string[] ArrDoc = BoletoNumDocumento.Split(Convert.ToChar(";"));
-            string[] ArrNN = BoletoNossoNumero.Split(Convert.ToChar(";"));
-            string[] ArrParcela = BoletoParcelaNumero.Split(Convert.ToChar(";"));
-            string[] ArrDtDoc = BoletoDataDocumento.Split(Convert.ToChar(";"));
-            string[] ArrDtVenc = BoletoVencimento.Split(Convert.ToChar(";"));
-            string[] ArrVlBoleto = BoletoValor.Split(Convert.ToChar(";"));
-            string[] ArrValorJurosDia = valorJurosDia.Split(Convert.ToChar(";"));
-            string[] ArrValorDesconto = valorDesconto.Split(Convert.ToChar(";"));
-            string[] ArrValorAcrescimo = valorAcrescimo.Split(Convert.ToChar(";"));
-            string[] ArrDtJurosMora = BoletoDataMoraJuros.Split(Convert.ToChar(";"));
+            string[] ArrDoc = BoletoNumDocumento.Split(';');
+            string[] ArrNN = BoletoNossoNumero.Split(';');
+            string[] ArrParcela = BoletoParcelaNumero.Split(';');
+            string[] ArrDtDoc = BoletoDataDocumento.Split(';');
+            string[] ArrDtVenc = BoletoVencimento.Split(';');
+            string[] ArrVlBoleto = BoletoValor.Split(';');
+            string[] ArrValorJurosDia = valorJurosDia.Split(';');
+            string[] ArrValorDesconto = valorDesconto.Split(';');
+            string[] ArrValorAcrescimo = valorAcrescimo.Split(';');
+            string[] ArrDtJurosMora = BoletoDataMoraJuros.Split(';');
 
-            string[] ArrCNPJCPF = SacadoCNPJCPF.Split(Convert.ToChar(";"));
-            string[] ArrSacado = SacadoNome.Split(Convert.ToChar(";"));
-            string[] ArrEnder = SacadoEndereco.Split(Convert.ToChar(";"));
-            string[] ArrBairro = SacadoBairro.Split(Convert.ToChar(";"));
-            string[] ArrCidade = SacadoCidade.Split(Convert.ToChar(";"));
-            string[] ArrUF = SacadoUF.Split(Convert.ToChar(";"));
-            string[] ArrCEP = SacadoCEP.Split(Convert.ToChar(";"));
-            string[] ArrEmail = SacadoEmail.Split(Convert.ToChar(";"));
-            string[] ArrAvate = SacadoAvalista.Split(Convert.ToChar(";"));
+            string[] ArrCNPJCPF = SacadoCNPJCPF.Split(';');
+            string[] ArrSacado = SacadoNome.Split(';');
+            string[] ArrEnder = SacadoEndereco.Split(';');
+            string[] ArrBairro = SacadoBairro.Split(';');
+            string[] ArrCidade = SacadoCidade.Split(';');
+            string[] ArrUF = SacadoUF.Split(';');
+            string[] ArrCEP = SacadoCEP.Split(';');
+            string[] ArrEmail = SacadoEmail.Split(';');
+            string[] ArrAvate = SacadoAvalista.Split(';');
 
             #endregion
 
@@ -232,8 +232,8 @@ namespace BoletoDLL
             boletoGeraDoc.Cedente.AgenciaDigito = CedenteAgDV;
             boletoGeraDoc.Cedente.Conta = CedenteConta;
             boletoGeraDoc.Cedente.ContaDigito = CedenteContaDV;
-            boletoGeraDoc.Cedente.Convenio = Convert.ToString(CedenteConvenio);
-            boletoGeraDoc.Cedente.CodigoCedente = Convert.ToString(CedenteConvenio);
+            boletoGeraDoc.Cedente.Convenio = CedenteConvenio;
+            boletoGeraDoc.Cedente.CodigoCedente = CedenteConvenio;
             boletoGeraDoc.Cedente.CNPJCPF = CedenteCNPJ;
             boletoGeraDoc.Cedente.Nome = CedenteNome.Trim().RemoveCe();
             boletoGeraDoc.Cedente.Logradouro = CedenteLogradouro.Trim().RemoveCe();
@@ -437,7 +437,7 @@ namespace BoletoDLL
 
                     boletoNovo.NumeroDocumento = boletoNumDocumento.Trim();
                     boletoNovo.SeuNumero = boletoNumDocumento.Trim();
-                    boletoNovo.ValorDocumento = Convert.ToDecimal(boletoValor);
+                    boletoNovo.ValorDocumento = boletoValor;
                     boletoNovo.ValorDespesaCobranca = Convert.ToDecimal(boletoAcrescimo);
                     boletoNovo.ValorMoraJuros = Convert.ToDecimal(boletoJurosDia);
                     boletoNovo.ValorDesconto = Convert.ToDecimal(boletoDesconto);
@@ -475,7 +475,7 @@ namespace BoletoDLL
                     // 10/05 with 5 days gives 15/05, even when the type is business days.
                     if (diasProtesto > 0 && BoletoTipoDiasProtesto < 3)
                     {
-                        boletoNovo.DataProtesto = Convert.ToDateTime(boletoDtVenc).AddDays(diasProtesto);
+                        boletoNovo.DataProtesto = boletoDtVenc.AddDays(diasProtesto);
                         if (BoletoTipoDiasProtesto == 1)
                         {
                             boletoNovo.TipoDiasProtesto = TipoDiasIntrucao.Corridos;

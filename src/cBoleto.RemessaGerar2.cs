@@ -229,11 +229,11 @@ namespace BoletoDLL
                 msgErro = "ContaDV do Cedente";
                 boletoRemessa.Cedente.ContaDigito = CedenteContaDV;
                 msgErro = "Convênio do Cedente";
-                boletoRemessa.Cedente.Convenio = Convert.ToString(CedenteConvenio);
+                boletoRemessa.Cedente.Convenio = CedenteConvenio;
                 msgErro = "CódigoCedente do Cedente";
                 // CodigoCedente is filled from the agreement number for every bank. HSBC reassigns
                 // the same value further down.
-                boletoRemessa.Cedente.CodigoCedente = Convert.ToString(CedenteConvenio);
+                boletoRemessa.Cedente.CodigoCedente = CedenteConvenio;
                 msgErro = "CNPJ/CPF do Cedente";
                 boletoRemessa.Cedente.CNPJCPF = CedenteCNPJ;
                 msgErro = "Nome do Cedente";
@@ -400,7 +400,7 @@ namespace BoletoDLL
                         {
                             msgErro = "Avalista do Sacado, Index: " + i;
                             int arrlength = SacadoAvalista[i].Split('|').Length;
-                            string[] blAvalista = SacadoAvalista[i].Split(Convert.ToChar("|"));
+                            string[] blAvalista = SacadoAvalista[i].Split('|');
                             if (blAvalista[0] != null)
                             {
                                 msgErro = "Avalista do Sacado, Index: " + i;
@@ -567,7 +567,7 @@ namespace BoletoDLL
                         if (BoletoDesconto[i].IndexOf("|") > 0)
                         {
                             int arrlength = BoletoDesconto[i].Split('|').Length;
-                            string[] blDesconto = BoletoDesconto[i].Split(Convert.ToChar("|"));
+                            string[] blDesconto = BoletoDesconto[i].Split('|');
                             if (Convert.ToDecimal(blDesconto[0]) > 0)
                             {
                                 titulo.ValorDesconto = Convert.ToDecimal(blDesconto[0]);

@@ -233,12 +233,11 @@ namespace BoletoDLL
             Boleto.Cedente.ContaDigito = CedenteContaDV;
 
             _mensagem = "Convênio do Cedente";
-            // Convenio and CodigoCedente both receive the same value. Convert.ToString on a string
-            // returns it unchanged.
-            Boleto.Cedente.Convenio = Convert.ToString(CedenteConvenio);
+            // Convenio and CodigoCedente both receive the same value.
+            Boleto.Cedente.Convenio = CedenteConvenio;
 
             _mensagem = "CódigoCedente do Cedente";
-            Boleto.Cedente.CodigoCedente = Convert.ToString(CedenteConvenio);
+            Boleto.Cedente.CodigoCedente = CedenteConvenio;
 
             _mensagem = "CNPJ/CPF do Cedente";
             Boleto.Cedente.CNPJCPF = CedenteCNPJ;

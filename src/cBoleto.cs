@@ -199,11 +199,11 @@ namespace BoletoDLL
                 // Banrisul takes its convênio from the account number, not from CedenteConvenio;
                 // CodigoCedente below still uses CedenteConvenio for every bank.
                 if (CedenteBanco == 41) //Banrisul 
-                { boleto.Cedente.Convenio = Convert.ToString(CedenteConta); }
+                { boleto.Cedente.Convenio = CedenteConta; }
                 else
-                { boleto.Cedente.Convenio = Convert.ToString(CedenteConvenio); }
+                { boleto.Cedente.Convenio = CedenteConvenio; }
 
-                boleto.Cedente.CodigoCedente = Convert.ToString(CedenteConvenio);
+                boleto.Cedente.CodigoCedente = CedenteConvenio;
                 boleto.Cedente.CNPJCPF = CedenteCNPJ;
                 boleto.Cedente.Nome = CedenteNome;
                 boleto.Cedente.CaracTitulo = Boleto.Enums.CaracTitulo.Simples;
@@ -326,7 +326,7 @@ namespace BoletoDLL
                 Boletotit.SeuNumero = BoletoTitNumDocumento.Trim();                 //Isso aqui que é o número que irá aparecer para seu cliente
 
                 passo = "Boleto: Valor Documento";
-                Boletotit.ValorDocumento = System.Convert.ToDecimal(BoletoTitValorTitulo);
+                Boletotit.ValorDocumento = BoletoTitValorTitulo;
                 Boletotit.DataDocumento = System.DateTime.Now;                      //Data do processamento do título
 
                 passo = "Boleto: Data Vencimento";
@@ -397,16 +397,16 @@ namespace BoletoDLL
 
             // A trailing ";" yields an empty last entry, which then fails to convert in the loop
             // and aborts the whole batch.
-            string[] BoletoTitNumDocumentos = BoletoNumDocumento.Split(Convert.ToChar(";"));
-            string[] BoletoTitNossoNumeros = BoletoNossoNumero.Split(Convert.ToChar(";"));
-            string[] BoletoTitParcelaNumeros = BoletoParcelaNumero.Split(Convert.ToChar(";"));
-            string[] BoletoTitDataDocumentos = BoletoDataDocumento.Split(Convert.ToChar(";"));
-            string[] BoletoTitVencimentos = BoletoVencimento.Split(Convert.ToChar(";"));
-            string[] BoletoTitValors = BoletoValor.Split(Convert.ToChar(";"));
-            string[] BoletoTitVlr_Juro_Dias = valorJurosDia.Split(Convert.ToChar(";"));
-            string[] BoletoTitVlr_Desconto = valorDesconto.Split(Convert.ToChar(";"));
-            string[] BoletoTitVlr_Acrescimo = valorAcrescimo.Split(Convert.ToChar(";"));
-            string[] BoletoTitDataMoraJurosS = BoletoDataMoraJuros.Split(Convert.ToChar(";"));
+            string[] BoletoTitNumDocumentos = BoletoNumDocumento.Split(';');
+            string[] BoletoTitNossoNumeros = BoletoNossoNumero.Split(';');
+            string[] BoletoTitParcelaNumeros = BoletoParcelaNumero.Split(';');
+            string[] BoletoTitDataDocumentos = BoletoDataDocumento.Split(';');
+            string[] BoletoTitVencimentos = BoletoVencimento.Split(';');
+            string[] BoletoTitValors = BoletoValor.Split(';');
+            string[] BoletoTitVlr_Juro_Dias = valorJurosDia.Split(';');
+            string[] BoletoTitVlr_Desconto = valorDesconto.Split(';');
+            string[] BoletoTitVlr_Acrescimo = valorAcrescimo.Split(';');
+            string[] BoletoTitDataMoraJurosS = BoletoDataMoraJuros.Split(';');
 
             var boleto = new Boleto.Fastreport.BoletoFastReport();
             var BoletoForm = new Boleto.BoletoComponent();
@@ -510,8 +510,8 @@ namespace BoletoDLL
             // different fields for the same input.
             BoletoForm.Cedente.Conta = CedenteConta;
             BoletoForm.Cedente.ContaDigito = CedenteContaDV;
-            BoletoForm.Cedente.Convenio = Convert.ToString(CedenteConvenio);
-            BoletoForm.Cedente.CodigoCedente = Convert.ToString(CedenteConvenio);
+            BoletoForm.Cedente.Convenio = CedenteConvenio;
+            BoletoForm.Cedente.CodigoCedente = CedenteConvenio;
             BoletoForm.Cedente.CNPJCPF = CedenteCNPJ;
             BoletoForm.Cedente.Nome = CedenteNome.Trim();
             BoletoForm.Cedente.Logradouro = CedenteLogradouro.Trim();
@@ -667,7 +667,7 @@ namespace BoletoDLL
                     Boletotit.NumeroDocumento = BoletoTitNumDocumento.Trim();
                     Boletotit.SeuNumero = BoletoTitNumDocumento.Trim();
 
-                    Boletotit.ValorDocumento = Convert.ToDecimal(BoletoTitValorTitulo);
+                    Boletotit.ValorDocumento = BoletoTitValorTitulo;
                     Boletotit.ValorDespesaCobranca = Convert.ToDecimal(BoletoTitVlr_Acres);
                     // The daily interest is read as a double and converted to decimal, so binary
                     // rounding of the input can reach the printed amount.
@@ -690,7 +690,7 @@ namespace BoletoDLL
                     // the day-type rule is applied.
                     if (diasProtesto > 0 && BoletoTipoDiasProtesto < 3)
                     {
-                        Boletotit.DataProtesto = Convert.ToDateTime(BoletoTitVencimento).AddDays(diasProtesto);
+                        Boletotit.DataProtesto = BoletoTitVencimento.AddDays(diasProtesto);
                         if (BoletoTipoDiasProtesto == 1)
                             Boletotit.TipoDiasProtesto = Boleto.Enums.TipoDiasIntrucao.Uteis;
                         else
@@ -711,7 +711,7 @@ namespace BoletoDLL
 
                 }
 
-                boleto.SoftwareHouse = "CaldeNix - Componente de Emissão de Boleto Bancário".Trim();          //Indica o representante e o nome do produto.
+                boleto.SoftwareHouse = "CaldeNix - Componente de Emissão de Boleto Bancário";          //Indica o representante e o nome do produto.
                 boleto.MostrarPreview = true;                                      //Indica se é para mostrar o Preview.
                 // Direct printing turns off both preview and printer setup and sends the job to
                 // the named printer; otherwise a preview is shown.
