@@ -27,32 +27,32 @@ namespace BoletoDLL
 		}
 		public string Logradouro
 		{
-			get { string val = strEndereco; return val; }
+			get { return strEndereco; }
 			set { strEndereco = value; }
 		}
 		public string Bairro
 		{
-			get { string val = strBairro; return val; }
+			get { return strBairro; }
 			set { strBairro = value; }
 		}
 		public string Cidade
 		{
-			get { string val = strCidade; return val; }
+			get { return strCidade; }
 			set { strCidade = value; }
 		}
 		public string UF
 		{
-			get { string val = strUF; return val; }
+			get { return strUF; }
 			set { strUF = value; }
 		}
 		public string IDRetorno
 		{
-			get { string val = stridRetorno; return val; }
+			get { return stridRetorno; }
 			set { stridRetorno = value; }
 		}
 		public string Retorno
 		{
-			get { string val = strRetorno; return val; }
+			get { return strRetorno; }
 			set { strRetorno = value; }
 		}
 		public void Dispose()
@@ -74,11 +74,11 @@ namespace BoletoDLL
 		public retornoCEP retCEP = new retornoCEP();
 		public bool BuscaCEP(string nCEP)
 		{
-			string E = string.Empty;
-			string B = string.Empty;
-			string D = string.Empty;
-			string U = string.Empty;
-			string idr = string.Empty;
+			string endereco = string.Empty;
+			string bairro = string.Empty;
+			string cidade = string.Empty;
+			string uf = string.Empty;
+			string idRetorno = string.Empty;
 			string ret = string.Empty;
 
 
@@ -118,11 +118,11 @@ namespace BoletoDLL
 				// Only the first row of the first table is read. A missing column or an empty
 				// table throws and lands in the catch below. The street is type and name joined by
 				// a space, for example "Rua" and "Direita" give "Rua Direita".
-				E = vDS.Tables[0].Rows[0]["tipo_logradouro"].ToString() + " " + vDS.Tables[0].Rows[0]["logradouro"].ToString();
-				B = vDS.Tables[0].Rows[0]["bairro"].ToString();
-				D = vDS.Tables[0].Rows[0]["cidade"].ToString();
-				U = vDS.Tables[0].Rows[0]["uf"].ToString();
-				idr = vDS.Tables[0].Rows[0]["resultado"].ToString();
+				endereco = vDS.Tables[0].Rows[0]["tipo_logradouro"].ToString() + " " + vDS.Tables[0].Rows[0]["logradouro"].ToString();
+				bairro = vDS.Tables[0].Rows[0]["bairro"].ToString();
+				cidade = vDS.Tables[0].Rows[0]["cidade"].ToString();
+				uf = vDS.Tables[0].Rows[0]["uf"].ToString();
+				idRetorno = vDS.Tables[0].Rows[0]["resultado"].ToString();
 				ret = vDS.Tables[0].Rows[0]["resultado_txt"].ToString();
 			}
 			catch (Exception ex)
@@ -130,21 +130,21 @@ namespace BoletoDLL
 				Guard.Against<BoletoDLL.Core.Exceptions.ACBrException>(true, "Erro - BuscaCEP." + "\r\n" + ex.Message + "\r\n" + ex.InnerException);
 				// Field values are emptied, but the result code and text read so far are kept.
 				retCEP.Dispose();
-				retCEP.IDRetorno = idr;
+				retCEP.IDRetorno = idRetorno;
 				retCEP.Retorno = ret;
 				return false;
 			}
 
-			retCEP.Logradouro = E;
-			retCEP.Bairro = B;
-			retCEP.Cidade = D;
-			retCEP.UF = U;
-			retCEP.IDRetorno = idr;
+			retCEP.Logradouro = endereco;
+			retCEP.Bairro = bairro;
+			retCEP.Cidade = cidade;
+			retCEP.UF = uf;
+			retCEP.IDRetorno = idRetorno;
 			retCEP.Retorno = ret.ToUpper();
 
 			// A result code of "0" means the code was not found. It replaces the message and
 			// returns false even though the fields were filled.
-			if (idr == "0")
+			if (idRetorno == "0")
 			{
 				retCEP.Retorno = "CEP não encontrado";
 				return false;

@@ -231,22 +231,22 @@ namespace BoletoDLL
                 {
                     // Each title is created inside the component's list, so Imprimir later prints
                     // all of them together.
-                    BoletoDLL.Boleto.Titulo tulo = boletocomponent.CriarTituloNaLista();
+                    BoletoDLL.Boleto.Titulo titulo = boletocomponent.CriarTituloNaLista();
                     if (SacadoCNPJCPF[j].OnlyNumbers().Length == 11)
-                        tulo.Sacado.Pessoa = BoletoDLL.Boleto.Enums.Pessoa.Fisica;
+                        titulo.Sacado.Pessoa = BoletoDLL.Boleto.Enums.Pessoa.Fisica;
                     else
-                        tulo.Sacado.Pessoa = BoletoDLL.Boleto.Enums.Pessoa.Juridica;
+                        titulo.Sacado.Pessoa = BoletoDLL.Boleto.Enums.Pessoa.Juridica;
                     
-                    tulo.Sacado.NomeSacado = SacadoNome[j].Trim(); 
-                    tulo.Sacado.CNPJCPF = SacadoCNPJCPF[j].Trim(); 
-                    tulo.Sacado.Email = SacadoEmail[j].Trim(); 
-                    tulo.Sacado.Logradouro = SacadoEndereco[j].Trim(); 
-                    tulo.Sacado.Numero = SacadoEnderecoNumero[j].Trim(); 
-                    tulo.Sacado.Complemento = SacadoComplemento[j].Trim(); 
-                    tulo.Sacado.Bairro = SacadoBairro[j].Trim();
-                    tulo.Sacado.Cidade = SacadoCidade[j].Trim(); 
-                    tulo.Sacado.UF = SacadoUF[j].Trim(); 
-                    tulo.Sacado.CEP = SacadoCEP[j].Trim();
+                    titulo.Sacado.NomeSacado = SacadoNome[j].Trim(); 
+                    titulo.Sacado.CNPJCPF = SacadoCNPJCPF[j].Trim(); 
+                    titulo.Sacado.Email = SacadoEmail[j].Trim(); 
+                    titulo.Sacado.Logradouro = SacadoEndereco[j].Trim(); 
+                    titulo.Sacado.Numero = SacadoEnderecoNumero[j].Trim(); 
+                    titulo.Sacado.Complemento = SacadoComplemento[j].Trim(); 
+                    titulo.Sacado.Bairro = SacadoBairro[j].Trim();
+                    titulo.Sacado.Cidade = SacadoCidade[j].Trim(); 
+                    titulo.Sacado.UF = SacadoUF[j].Trim(); 
+                    titulo.Sacado.CEP = SacadoCEP[j].Trim();
 
                     // Entries take the form "name|document". The name is cut to 40 characters;
                     // FillLeft then keeps the width at 40 for shorter names. The document part is
@@ -255,116 +255,116 @@ namespace BoletoDLL
                     {
                         string[] avalista = SacadoAvalista[j].Split('|');
                         if (avalista[0] != null)
-                            tulo.Sacado.Avalista = avalista[0].Trim().RemoveCe().Left(40).FillLeft(40, ' ');
+                            titulo.Sacado.Avalista = avalista[0].Trim().RemoveCe().Left(40).FillLeft(40, ' ');
                         if (avalista.Length > 1 && avalista[1] != null)
-                            tulo.Sacado.AvalistaCNPJCPF = avalista[1].Trim();
+                            titulo.Sacado.AvalistaCNPJCPF = avalista[1].Trim();
                         
                     }
 
                     // The generic text uses the bank name resolved from TipoCobranca above, so it
                     // has to come after the switch. Banks 104, 341, 399, 748 and 756 replace it
                     // with fixed text.
-                    tulo.LocalPagamento = String.Format("{0} {1}", "Pagar preferêncialmente nas agências do", boletocomponent.Banco.Nome.Trim());
+                    titulo.LocalPagamento = String.Format("{0} {1}", "Pagar preferêncialmente nas agências do", boletocomponent.Banco.Nome.Trim());
 
                     if (CedenteBanco == 104)
-                        tulo.LocalPagamento = "PREFERENCIALMENTE NAS CASAS LOTÉRICAS ATÉ O VALOR LIMITE";
+                        titulo.LocalPagamento = "PREFERENCIALMENTE NAS CASAS LOTÉRICAS ATÉ O VALOR LIMITE";
                     else if (CedenteBanco == 341)
-                        tulo.LocalPagamento = "ATÉ O VENCIMENTO PREFENCIALMENTE NO ITAÚ. APÓS O VENCIMENTO, SOMENTE NO ITAÚ";
+                        titulo.LocalPagamento = "ATÉ O VENCIMENTO PREFENCIALMENTE NO ITAÚ. APÓS O VENCIMENTO, SOMENTE NO ITAÚ";
                     else if (CedenteBanco == 399)
-                        tulo.LocalPagamento = "PAGAR EM QUALQUER AGÊNCIA BANCARIA ATÉ O VENCIMENTO OU CANAIS ELETRONICOS DO HSBC";
+                        titulo.LocalPagamento = "PAGAR EM QUALQUER AGÊNCIA BANCARIA ATÉ O VENCIMENTO OU CANAIS ELETRONICOS DO HSBC";
                     else if (CedenteBanco == 748)
-                        tulo.LocalPagamento = "PAGÁVEL PREFERENCIALMENTE NAS COOPERATIVAS DE CRÉDITO DO SICREDI";
+                        titulo.LocalPagamento = "PAGÁVEL PREFERENCIALMENTE NAS COOPERATIVAS DE CRÉDITO DO SICREDI";
                     else if (CedenteBanco == 756)
-                        tulo.LocalPagamento = "PAGÁVEL EM QUALQUER BANCO ATÉ O VENCIMENTO";
+                        titulo.LocalPagamento = "PAGÁVEL EM QUALQUER BANCO ATÉ O VENCIMENTO";
 
-                    tulo.EspecieDoc = CedenteEspecie;
-                    tulo.EspecieMod = "R$";
+                    titulo.EspecieDoc = CedenteEspecie;
+                    titulo.EspecieMod = "R$";
 
                     // Parsed as Int16, so installment values above 32767 or non-numeric text throw
                     // and abort the whole run.
-                    tulo.Parcela =(int) Convert.ToInt16(BoletoParcelaNumero[j]);
-                    tulo.TotalParcelas =(int) Convert.ToInt16(BoletoParcelaTotal[j]);
+                    titulo.Parcela =(int) Convert.ToInt16(BoletoParcelaNumero[j]);
+                    titulo.TotalParcelas =(int) Convert.ToInt16(BoletoParcelaTotal[j]);
 
                     if (CedenteAceite == "N")
                     {
-                        tulo.Aceite = BoletoDLL.Boleto.Enums.AceiteTitulo.Nao;
+                        titulo.Aceite = BoletoDLL.Boleto.Enums.AceiteTitulo.Nao;
                     }
                     else
                     {
-                        tulo.Aceite = BoletoDLL.Boleto.Enums.AceiteTitulo.Sim;
+                        titulo.Aceite = BoletoDLL.Boleto.Enums.AceiteTitulo.Sim;
                     }
 
-                    tulo.Carteira = CedenteCarteira;
+                    titulo.Carteira = CedenteCarteira;
                     // When the bank reports a maximum length, the nosso número is left-padded with
                     // zeros to it; a length of 0 means no padding.
-                    if (tulo.Parent.Banco.TamanhoMaximoNossoNum > 0)
+                    if (titulo.Parent.Banco.TamanhoMaximoNossoNum > 0)
                     {
-                        tulo.NossoNumero = BoletoNossoNumero[j].Trim().ZeroFill(tulo.Parent.Banco.TamanhoMaximoNossoNum);
+                        titulo.NossoNumero = BoletoNossoNumero[j].Trim().ZeroFill(titulo.Parent.Banco.TamanhoMaximoNossoNum);
                     }
                     else
                     {
-                        tulo.NossoNumero = BoletoNossoNumero[j].Trim();
+                        titulo.NossoNumero = BoletoNossoNumero[j].Trim();
                     }
 
                     // These tests use the raw length, before Trim and before any zero padding
                     // above.
                     if (CedenteBanco == 1 && CedenteCarteira == "11" && BoletoNossoNumero[j].Length <5)
-                        tulo.NossoNumero = BoletoNossoNumero[j].Trim().ZeroFill(5);
+                        titulo.NossoNumero = BoletoNossoNumero[j].Trim().ZeroFill(5);
 
                     // Modalidade belongs to the shared Cedente, not the slip, so a single 17-digit
                     // nosso número switches every slip in the run to "21".
                     if (CedenteBanco == 1 && BoletoNossoNumero[j].Length == 17)
                         boletocomponent.Cedente.Modalidade = "21";
 
-                    tulo.NumeroDocumento = BoletoNumDocumento[j].Trim(); 
-                    tulo.SeuNumero = BoletoNumDocumento[j].Trim(); 
+                    titulo.NumeroDocumento = BoletoNumDocumento[j].Trim(); 
+                    titulo.SeuNumero = BoletoNumDocumento[j].Trim(); 
                     // Conversions use the current culture, so the decimal separator and date
                     // format in the strings must match the machine's regional settings.
-                    tulo.ValorDocumento = Convert.ToDecimal(BoletoValor[j]);
+                    titulo.ValorDocumento = Convert.ToDecimal(BoletoValor[j]);
                     // A licence equal to "teste", in any letter case, prints every slip with a
                     // value of 1.00.
                     if (LicencaDLL.ToUpper() == "teste".ToUpper())
-                        tulo.ValorDocumento = 1.00M;
+                        titulo.ValorDocumento = 1.00M;
 
-                    tulo.ValorDespesaCobranca = Convert.ToDecimal(BoletoAcrescimo[j]); 
-                    tulo.ValorMoraJuros = Convert.ToDecimal(BoletoJurosDia[j]); 
-                    tulo.ValorDesconto = Convert.ToDecimal(BoletoDesconto[j]); 
-                    tulo.ValorAbatimento = 0;
-                    tulo.PercentualMulta = Convert.ToDecimal(percMulta);                        
+                    titulo.ValorDespesaCobranca = Convert.ToDecimal(BoletoAcrescimo[j]); 
+                    titulo.ValorMoraJuros = Convert.ToDecimal(BoletoJurosDia[j]); 
+                    titulo.ValorDesconto = Convert.ToDecimal(BoletoDesconto[j]); 
+                    titulo.ValorAbatimento = 0;
+                    titulo.PercentualMulta = Convert.ToDecimal(percMulta);                        
 
-                    tulo.DataDocumento = Convert.ToDateTime(BoletoDataDocumento[j]); 
-                    tulo.DataProcessamento = DateTime.Now; 
-                    tulo.Vencimento = Convert.ToDateTime(BoletoVencimento[j]);
-                    tulo.DataMoraJuros = Convert.ToDateTime(BoletoDataMoraJuros[j]);
+                    titulo.DataDocumento = Convert.ToDateTime(BoletoDataDocumento[j]); 
+                    titulo.DataProcessamento = DateTime.Now; 
+                    titulo.Vencimento = Convert.ToDateTime(BoletoVencimento[j]);
+                    titulo.DataMoraJuros = Convert.ToDateTime(BoletoDataMoraJuros[j]);
                     // Discount and rebate dates are both tied to the due date; there are no
                     // separate inputs for them.
-                    tulo.DataDesconto = Convert.ToDateTime(BoletoVencimento[j]);
-                    tulo.DataAbatimento = Convert.ToDateTime(BoletoVencimento[j]);                        
-                    tulo.DiasNaoReceber = diasNaoReceber;                        
+                    titulo.DataDesconto = Convert.ToDateTime(BoletoVencimento[j]);
+                    titulo.DataAbatimento = Convert.ToDateTime(BoletoVencimento[j]);                        
+                    titulo.DiasNaoReceber = diasNaoReceber;                        
                     // Protest applies only when diasProtesto is positive and the type is 1 or 2.
                     // Type 1 counts calendar days and any other value below 3 counts working days.
                     // In both cases the date is the due date plus diasProtesto calendar days, so
                     // due 10/03 with 5 days gives 15/03. Other types leave protest unset.
                     if (diasProtesto > 0 && BoletoTipoDiasProtesto < 3)
                     {
-                        tulo.DataProtesto = Convert.ToDateTime(Convert.ToDateTime(BoletoVencimento[j])).AddDays(diasProtesto);
+                        titulo.DataProtesto = Convert.ToDateTime(Convert.ToDateTime(BoletoVencimento[j])).AddDays(diasProtesto);
                         if (BoletoTipoDiasProtesto == 1)
-                            tulo.TipoDiasProtesto = TipoDiasIntrucao.Corridos;
+                            titulo.TipoDiasProtesto = TipoDiasIntrucao.Corridos;
                         else
-                            tulo.TipoDiasProtesto = TipoDiasIntrucao.Uteis; 
+                            titulo.TipoDiasProtesto = TipoDiasIntrucao.Uteis; 
                     }
                     
                     
-                    tulo.TextoLivre = BoletoMensagem[j];
+                    titulo.TextoLivre = BoletoMensagem[j];
                     // Each non-empty instruction goes into both the message list and its own
                     // field. A null entry throws on Length.
                     if (BoletoInstrucao1[j].Length>0)
-                        tulo.Mensagem.Add(BoletoInstrucao1[j]);
+                        titulo.Mensagem.Add(BoletoInstrucao1[j]);
                     if (BoletoInstrucao2[j].Length > 0)
-                        tulo.Mensagem.Add(BoletoInstrucao2[j]);
+                        titulo.Mensagem.Add(BoletoInstrucao2[j]);
 
-                    tulo.Instrucao1 = BoletoInstrucao1[j];
-                    tulo.Instrucao2 = BoletoInstrucao2[j];
+                    titulo.Instrucao1 = BoletoInstrucao1[j];
+                    titulo.Instrucao2 = BoletoInstrucao2[j];
                                                                     
                 }
 

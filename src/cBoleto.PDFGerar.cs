@@ -83,7 +83,7 @@ namespace BoletoDLL
             string[] valorJurosDiaArray = valorJurosDia.Split(';');
 
             logPasso = "Montando array Valor Desconto";
-            string[] valroDescontoArray = valorDesconto.Split(';');
+            string[] valorDescontoArray = valorDesconto.Split(';');
 
             logPasso = "Montando array Valor Acréscimo";
             string[] valorAcrescimoArray = valorAcrescimo.Split(';');
@@ -352,7 +352,7 @@ namespace BoletoDLL
                     dblBoletoJurosDia = Convert.ToDouble(valorJurosDiaArray[i]);
 
                     logPasso = "Valor Desconto Documento, Index: " + i.ToString(); ;
-                    dblValorDesconto = Convert.ToDouble(valroDescontoArray[i]);
+                    dblValorDesconto = Convert.ToDouble(valorDescontoArray[i]);
 
                     logPasso = "Valor Acréscimo Documento, Index: " + i.ToString(); ;
                     dblValorAcrescimo = Convert.ToDouble(valorAcrescimoArray[i]);

@@ -77,7 +77,7 @@ namespace BoletoDLL
             string[] ArrUF = SacadoUF.Split(';');
             string[] ArrCEP = SacadoCEP.Split(';');
             string[] ArrEmail = SacadoEmail.Split(';');
-            string[] ArrAvate = SacadoAvalista.Split(';');
+            string[] ArrAvalista = SacadoAvalista.Split(';');
 
             #endregion
 
@@ -341,7 +341,7 @@ namespace BoletoDLL
                     SacadoUFBol = ArrUF[i];
                     SacadoCEPBol = ArrCEP[i];
                     SacadoEmailBol = ArrEmail[i];
-                    SacadoAvaBol = ArrAvate[i].RemoveCe();
+                    SacadoAvaBol = ArrAvalista[i].RemoveCe();
 
                     BoletoDLL.Boleto.Titulo boletoNovo = boletoGeraDoc.CriarTituloNaLista();
 
