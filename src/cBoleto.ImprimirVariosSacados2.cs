@@ -282,8 +282,8 @@ namespace BoletoDLL
 
                     // Parsed as Int16, so installment values above 32767 or non-numeric text throw
                     // and abort the whole run.
-                    titulo.Parcela =(int) Convert.ToInt16(BoletoParcelaNumero[j]);
-                    titulo.TotalParcelas =(int) Convert.ToInt16(BoletoParcelaTotal[j]);
+                    titulo.Parcela = Convert.ToInt16(BoletoParcelaNumero[j]);
+                    titulo.TotalParcelas = Convert.ToInt16(BoletoParcelaTotal[j]);
 
                     if (CedenteAceite == "N")
                     {

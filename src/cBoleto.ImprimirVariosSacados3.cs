@@ -322,38 +322,38 @@ namespace BoletoDLL
                     // Each pass adds a new slip to imprimirBoleto's list. If a later field fails,
                     // that slip stays in the list, but nothing is printed because the catch
                     // returns.
-                    var boletoComponent = imprimirBoleto.CriarTituloNaLista();
+                    var titulo = imprimirBoleto.CriarTituloNaLista();
 
                     fase = "Verificando se é CPF ou CNPJ. " + i.ToString() + "\n\rValor: " + SacadoCNPJCPF[i];
                     if (SacadoCNPJCPF[i].OnlyNumbers().Length == 11)
                     {
-                        boletoComponent.Sacado.Pessoa = Boleto.Enums.Pessoa.Fisica;
+                        titulo.Sacado.Pessoa = Boleto.Enums.Pessoa.Fisica;
                     }
                     else
                     {
-                        boletoComponent.Sacado.Pessoa = Boleto.Enums.Pessoa.Juridica;
+                        titulo.Sacado.Pessoa = Boleto.Enums.Pessoa.Juridica;
                     }
 
                     fase = "Nome do Sacado, Index: " + i.ToString() + "\n\rValor: " + SacadoNome[i].Trim();
-                    boletoComponent.Sacado.NomeSacado = SacadoNome[i].Trim();
+                    titulo.Sacado.NomeSacado = SacadoNome[i].Trim();
                     fase = "CNPJ/CPF do Sacado, Index: " + i.ToString();
-                    boletoComponent.Sacado.CNPJCPF = SacadoCNPJCPF[i].Trim();
+                    titulo.Sacado.CNPJCPF = SacadoCNPJCPF[i].Trim();
                     fase = "Email do Sacado, Index: " + i.ToString();
-                    boletoComponent.Sacado.Email = SacadoEmail[i].Trim();
+                    titulo.Sacado.Email = SacadoEmail[i].Trim();
                     fase = "Endereço do Sacado, Index: " + i.ToString();
-                    boletoComponent.Sacado.Logradouro = SacadoEndereco[i].Trim();
+                    titulo.Sacado.Logradouro = SacadoEndereco[i].Trim();
                     fase = "EndereçoNúmero do Sacado, Index: " + i.ToString();
-                    boletoComponent.Sacado.Numero = SacadoEnderecoNumero[i].Trim();
+                    titulo.Sacado.Numero = SacadoEnderecoNumero[i].Trim();
                     fase = "EndereçoComplemento do Sacado, Index: " + i.ToString();
-                    boletoComponent.Sacado.Complemento = SacadoComplemento[i].Trim();
+                    titulo.Sacado.Complemento = SacadoComplemento[i].Trim();
                     fase = "Bairro do Sacado, Index: " + i.ToString();
-                    boletoComponent.Sacado.Bairro = SacadoBairro[i].Trim();
+                    titulo.Sacado.Bairro = SacadoBairro[i].Trim();
                     fase = "Cidade do Sacado, Index: " + i.ToString();
-                    boletoComponent.Sacado.Cidade = SacadoCidade[i].Trim();
+                    titulo.Sacado.Cidade = SacadoCidade[i].Trim();
                     fase = "UF do Sacado, Index: " + i.ToString();
-                    boletoComponent.Sacado.UF = SacadoUF[i].Trim();
+                    titulo.Sacado.UF = SacadoUF[i].Trim();
                     fase = "CEP do Sacado, Index: " + i.ToString();
-                    boletoComponent.Sacado.CEP = SacadoCEP[i].Trim();
+                    titulo.Sacado.CEP = SacadoCEP[i].Trim();
 
                     // An empty SacadoAvalista array means no guarantor for any payer. Otherwise it
                     // has to be as long as the others, and an empty entry skips that payer.
@@ -366,56 +366,56 @@ namespace BoletoDLL
                         if (avalista[0] != null)
                         {
                             fase = "Avalista do Sacado, Index: " + i.ToString();
-                            boletoComponent.Sacado.Avalista =
+                            titulo.Sacado.Avalista =
                                 avalista[0].Trim().RemoveCe().Left(40).FillLeft(40, ' ');
                         }
                         if (avalista.Length > 1 && avalista[1] != null)
                         {
                             fase = "Avalista do Sacado CPF/CNPJ, Index: " + i.ToString();
-                            boletoComponent.Sacado.AvalistaCNPJCPF = avalista[1].Trim();
+                            titulo.Sacado.AvalistaCNPJCPF = avalista[1].Trim();
                         }
                     }
 
                     // This is the default payment-place text taken from the selected bank's name;
                     // the bank codes below replace it with fixed text.
-                    boletoComponent.LocalPagamento = string.Format("{0} {1}", "Pagar preferêncialmente nas agências do", imprimirBoleto.Banco.Nome.Trim());
+                    titulo.LocalPagamento = string.Format("{0} {1}", "Pagar preferêncialmente nas agências do", imprimirBoleto.Banco.Nome.Trim());
 
                     if (CedenteBanco == 104)
-                        boletoComponent.LocalPagamento = "PREFERENCIALMENTE NAS CASAS LOTÉRICAS ATÉ O VALOR LIMITE";
+                        titulo.LocalPagamento = "PREFERENCIALMENTE NAS CASAS LOTÉRICAS ATÉ O VALOR LIMITE";
                     else if (CedenteBanco == 341)
-                        boletoComponent.LocalPagamento =
+                        titulo.LocalPagamento =
                             "ATÉ O VENCIMENTO PREFENCIALMENTE NO ITAÚ. APÓS O VENCIMENTO, SOMENTE NO ITAÚ";
                     else if (CedenteBanco == 399)
-                        boletoComponent.LocalPagamento =
+                        titulo.LocalPagamento =
                             "PAGAR EM QUALQUER AGÊNCIA BANCARIA ATÉ O VENCIMENTO OU CANAIS ELETRONICOS DO HSBC";
                     else if (CedenteBanco == 748)
-                        boletoComponent.LocalPagamento = "PAGÁVEL PREFERENCIALMENTE NAS COOPERATIVAS DE CRÉDITO DO SICREDI";
+                        titulo.LocalPagamento = "PAGÁVEL PREFERENCIALMENTE NAS COOPERATIVAS DE CRÉDITO DO SICREDI";
                     else if (CedenteBanco == 756)
-                        boletoComponent.LocalPagamento = "PAGÁVEL EM QUALQUER BANCO ATÉ O VENCIMENTO";                  
+                        titulo.LocalPagamento = "PAGÁVEL EM QUALQUER BANCO ATÉ O VENCIMENTO";                  
 
                     fase = "Espécie do Documento, Index: " + i.ToString();
-                    boletoComponent.EspecieDoc = CedenteEspecie;
-                    boletoComponent.EspecieMod = "R$";
+                    titulo.EspecieDoc = CedenteEspecie;
+                    titulo.EspecieMod = "R$";
                     fase = "Número da Parcela, Index: " + i.ToString();
                     // An empty instalment number or total counts as 1. Values outside the Int16
                     // range or non-numeric text throw.
                     if (BoletoParcelaNumero[i] == string.Empty)
                     {
-                        boletoComponent.Parcela = 1;
+                        titulo.Parcela = 1;
                     }
                     else
                     {
-                        boletoComponent.Parcela = (int)Convert.ToInt16(BoletoParcelaNumero[i]);
+                        titulo.Parcela = Convert.ToInt16(BoletoParcelaNumero[i]);
                     }
 
                     fase = "Total de Parcelas, Index: " + i.ToString();
                     if (BoletoParcelaTotal[i] == string.Empty)
                     {
-                        boletoComponent.TotalParcelas = 1;
+                        titulo.TotalParcelas = 1;
                     }
                     else
                     {
-                        boletoComponent.TotalParcelas = (int)Convert.ToInt16(BoletoParcelaTotal[i]);
+                        titulo.TotalParcelas = Convert.ToInt16(BoletoParcelaTotal[i]);
                     }
 
                     fase = "Aceite, Index: " + i.ToString();
@@ -423,32 +423,32 @@ namespace BoletoDLL
                     // as accepted.
                     if (CedenteAceite == "N")
                     {
-                        boletoComponent.Aceite = AceiteTitulo.Nao;
+                        titulo.Aceite = AceiteTitulo.Nao;
                     }
                     else
                     {
-                        boletoComponent.Aceite = AceiteTitulo.Sim;
+                        titulo.Aceite = AceiteTitulo.Sim;
                     }
 
                     fase = "Carteira, Index: " + i.ToString();
-                    boletoComponent.Carteira = CedenteCarteira;
+                    titulo.Carteira = CedenteCarteira;
 
                     fase = "Nosso Número, Index: " + i.ToString();
                     // When the bank sets a maximum Nosso Número length, the number is zero-filled
                     // to that length, e.g. "123" with length 10 becomes "0000000123".
-                    if (boletoComponent.Parent.Banco.TamanhoMaximoNossoNum > 0)
+                    if (titulo.Parent.Banco.TamanhoMaximoNossoNum > 0)
                     {
-                        boletoComponent.NossoNumero = BoletoNossoNumero[i].Trim().ZeroFill(boletoComponent.Parent.Banco.TamanhoMaximoNossoNum);
+                        titulo.NossoNumero = BoletoNossoNumero[i].Trim().ZeroFill(titulo.Parent.Banco.TamanhoMaximoNossoNum);
                     }
                     else
                     {
-                        boletoComponent.NossoNumero = BoletoNossoNumero[i].Trim();
+                        titulo.NossoNumero = BoletoNossoNumero[i].Trim();
                     }
                     // For Banco do Brasil carteira 11, a raw number shorter than 5 characters is
                     // zero-filled to 5 in place of the bank-length fill above. The length check
                     // uses the untrimmed input.
                     if (CedenteBanco == 1 && CedenteCarteira == "11" && BoletoNossoNumero[i].Length < 5)
-                        boletoComponent.NossoNumero = BoletoNossoNumero[i].Trim().ZeroFill(5);
+                        titulo.NossoNumero = BoletoNossoNumero[i].Trim().ZeroFill(5);
 
                     // This sets the shared Cedente, not the slip, so one 17-character number
                     // changes the modality for every slip in the batch, including ones already
@@ -457,29 +457,29 @@ namespace BoletoDLL
                         imprimirBoleto.Cedente.Modalidade = "21";
 
                     fase = "Número Documento, Index: " + i.ToString();
-                    boletoComponent.NumeroDocumento = BoletoNumDocumento[i].Trim();
-                    boletoComponent.SeuNumero = BoletoNumDocumento[i].Trim();
+                    titulo.NumeroDocumento = BoletoNumDocumento[i].Trim();
+                    titulo.SeuNumero = BoletoNumDocumento[i].Trim();
 
                     fase = "Valor Documento, Index: " + i.ToString();
                     // Convert.ToDecimal and Convert.ToDateTime use the current culture, so callers
                     // must pass numbers and dates in the format of the machine's regional
                     // settings. An empty string throws.
-                    boletoComponent.ValorDocumento = Convert.ToDecimal(BoletoValor[i]);
+                    titulo.ValorDocumento = Convert.ToDecimal(BoletoValor[i]);
 
                     // With licence "teste", in any letter case, every slip is printed with a value
                     // of 1.00 whatever BoletoValor holds.
                     if (LicencaDLL.ToUpper() == "teste".ToUpper())
                     {
-                        boletoComponent.ValorDocumento = 1.00M;
+                        titulo.ValorDocumento = 1.00M;
                     }
 
                     fase = "Valor Acréscimo, Index: " + i.ToString();
-                    boletoComponent.ValorDespesaCobranca = Convert.ToDecimal(BoletoAcrescimo[i]);
+                    titulo.ValorDespesaCobranca = Convert.ToDecimal(BoletoAcrescimo[i]);
                     fase = "Valor Juros, Index: " + i.ToString();
-                    boletoComponent.ValorMoraJuros = Convert.ToDecimal(BoletoJurosDia[i]);
+                    titulo.ValorMoraJuros = Convert.ToDecimal(BoletoJurosDia[i]);
                     fase = "Valor Desconto, Index: " + i.ToString();
-                    boletoComponent.ValorDesconto = Convert.ToDecimal(BoletoDesconto[i]);
-                    boletoComponent.ValorAbatimento = 0;
+                    titulo.ValorDesconto = Convert.ToDecimal(BoletoDesconto[i]);
+                    titulo.ValorAbatimento = 0;
 
                     fase = "Tipo Multa, Index: " + i.ToString();
                     // Only "1" makes the fine a fixed amount. Any other value, including empty,
@@ -487,40 +487,40 @@ namespace BoletoDLL
                     if (BoletoTipoMulta[i] == "1")
                     {
                         fase = "Valor da Multa, Index: " + i.ToString();
-                        boletoComponent.CodigoMora = '1';
-                        boletoComponent.ValorMulta = Convert.ToDecimal(BoletoMulta[i]);
+                        titulo.CodigoMora = '1';
+                        titulo.ValorMulta = Convert.ToDecimal(BoletoMulta[i]);
                     }
                     else
                     {
                         fase = "Valor Percentual Multa, Index: " + i.ToString();
-                        boletoComponent.CodigoMora = '2';
-                        boletoComponent.PercentualMulta = Convert.ToDecimal(BoletoMulta[i]);
+                        titulo.CodigoMora = '2';
+                        titulo.PercentualMulta = Convert.ToDecimal(BoletoMulta[i]);
                     }
 
                     fase = "Data Documento, Index: " + i.ToString();
-                    boletoComponent.DataDocumento = Convert.ToDateTime(BoletoDataDocumento[i]);
-                    boletoComponent.DataProcessamento = DateTime.Now;
+                    titulo.DataDocumento = Convert.ToDateTime(BoletoDataDocumento[i]);
+                    titulo.DataProcessamento = DateTime.Now;
                     fase = "Data Vencimento, Index: " + i.ToString();
-                    boletoComponent.Vencimento = Convert.ToDateTime(BoletoVencimento[i]);
+                    titulo.Vencimento = Convert.ToDateTime(BoletoVencimento[i]);
                     fase = "Data Mora/Juros, Index: " + i.ToString();
                     // When mora starts on the due date it is moved one day later, e.g. due 10/05
                     // and mora 10/05 gives mora 11/05. Any other date is kept as given, even one
                     // before the due date.
                     if (Convert.ToDateTime(BoletoVencimento[i]) == Convert.ToDateTime(BoletoDataMoraJuros[i]))
                     {
-                        boletoComponent.DataMoraJuros =
+                        titulo.DataMoraJuros =
                             Convert.ToDateTime(BoletoDataMoraJuros[i]).AddDays(1);
                     }
                     else
                     {
-                        boletoComponent.DataMoraJuros = Convert.ToDateTime(BoletoDataMoraJuros[i]);
+                        titulo.DataMoraJuros = Convert.ToDateTime(BoletoDataMoraJuros[i]);
                     }
                     // The discount and rebate dates always match the due date; the caller cannot
                     // set them separately.
-                    boletoComponent.DataDesconto = Convert.ToDateTime(BoletoVencimento[i]);
-                    boletoComponent.DataAbatimento = Convert.ToDateTime(BoletoVencimento[i]);
+                    titulo.DataDesconto = Convert.ToDateTime(BoletoVencimento[i]);
+                    titulo.DataAbatimento = Convert.ToDateTime(BoletoVencimento[i]);
                     fase = "Dias não Receber, Index: " + i.ToString();
-                    boletoComponent.DiasNaoReceber = diasNaoReceber;
+                    titulo.DiasNaoReceber = diasNaoReceber;
 
                     fase = "Informação Protesto, Index: " + i.ToString();
                     // A protest date is set only for a positive day count and a type of 1
@@ -528,34 +528,34 @@ namespace BoletoDLL
                     // the date is 09/06. Type 3 or higher leaves protest unset.
                     if (diasProtesto > 0 && BoletoTipoDiasProtesto < 3)
                     {
-                        boletoComponent.DataProtesto = Convert.ToDateTime(Convert.ToDateTime(BoletoVencimento[i]).AddDays(diasProtesto));
+                        titulo.DataProtesto = Convert.ToDateTime(Convert.ToDateTime(BoletoVencimento[i]).AddDays(diasProtesto));
                         if (BoletoTipoDiasProtesto == 1)
                         {
-                            boletoComponent.TipoDiasProtesto = TipoDiasIntrucao.Uteis;
+                            titulo.TipoDiasProtesto = TipoDiasIntrucao.Uteis;
                         }
                         else
                         {
-                            boletoComponent.TipoDiasProtesto = TipoDiasIntrucao.Corridos;
+                            titulo.TipoDiasProtesto = TipoDiasIntrucao.Corridos;
                         }
                     }
 
                     fase = "Boleto Mensagem, Index: " + i.ToString();
-                    boletoComponent.TextoLivre = BoletoMensagem[i];
+                    titulo.TextoLivre = BoletoMensagem[i];
 
                     fase = "Boleto Instrução 1, Index: " + i.ToString();
-                    boletoComponent.Instrucao1 = BoletoInstrucao1[i];
+                    titulo.Instrucao1 = BoletoInstrucao1[i];
                     // Non-empty instructions are also added to Mensagem, so they can appear in
                     // both places on the slip. A null entry throws at the Length check.
                     if (BoletoInstrucao1[i].Length > 0)
                     {
-                        boletoComponent.Mensagem.Add(BoletoInstrucao1[i]);
+                        titulo.Mensagem.Add(BoletoInstrucao1[i]);
                     }
 
                     fase = "Boleto Instrução 2, Index: " + i.ToString();
-                    boletoComponent.Instrucao2 = BoletoInstrucao2[i];
+                    titulo.Instrucao2 = BoletoInstrucao2[i];
                     if (BoletoInstrucao2[i].Length > 0)
                     {
-                        boletoComponent.Mensagem.Add(BoletoInstrucao2[i]);
+                        titulo.Mensagem.Add(BoletoInstrucao2[i]);
                     }
 
                     ++i;

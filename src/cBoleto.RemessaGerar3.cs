@@ -593,7 +593,7 @@ namespace BoletoDLL
                     // with 5 days gives 15/05.
                     if (diasProtesto > 0 && BoletoTipoDiasProtesto < 3)
                     {
-                        Titulo.DataProtesto = Convert.ToDateTime(Convert.ToDateTime(BoletoVencimento[i])).AddDays((double)diasProtesto);
+                        Titulo.DataProtesto = Convert.ToDateTime(BoletoVencimento[i]).AddDays(diasProtesto);
                         if (BoletoTipoDiasProtesto == 1)
                         {
                             Titulo.TipoDiasProtesto = TipoDiasIntrucao.Uteis;
