@@ -408,8 +408,8 @@ namespace BoletoDLL
             string[] BoletoTitVlr_Acrescimo = valorAcrescimo.Split(';');
             string[] BoletoTitDataMoraJurosS = BoletoDataMoraJuros.Split(';');
 
-            var boleto = new Boleto.Fastreport.BoletoFastReport();
-            var BoletoForm = new Boleto.BoletoComponent();
+            var boletoFastReport = new Boleto.Fastreport.BoletoFastReport();
+            var boletoComponent = new Boleto.BoletoComponent();
             var Z_LOTE_NUMERO = 0;
             // The number of document numbers defines the batch size and becomes TotalParcelas of
             // every slip.
@@ -429,24 +429,24 @@ namespace BoletoDLL
             double BoletoTitVlr_Desc = 0;
             double BoletoTitVlr_Acres = 0;
 
-            BoletoForm.BoletoPrinter = boleto;            //REQUIRED: Assign an instance of a IBoletoPrinter.
-            BoletoForm.ImprimirMensagemPadrao = mensagemPadrao;
-            boleto.DirLogo = string.Format(@"{0}\Logos\Colorido\", apppath);
-            boleto.FastFileFolder = string.Format(@"{0}\Reports\", apppath);
+            boletoComponent.BoletoPrinter = boletoFastReport;            //REQUIRED: Assign an instance of a IBoletoPrinter.
+            boletoComponent.ImprimirMensagemPadrao = mensagemPadrao;
+            boletoFastReport.DirLogo = string.Format(@"{0}\Logos\Colorido\", apppath);
+            boletoFastReport.FastFileFolder = string.Format(@"{0}\Reports\", apppath);
 
             switch (tipoImpressao)
             {
                 case (eTipoImpressao.bolCarne):
-                    boleto.Layout = Boleto.Enums.LayoutBoleto.Carne;
+                    boletoFastReport.Layout = Boleto.Enums.LayoutBoleto.Carne;
                     break;
                 case (eTipoImpressao.bolCompEntrega):
-                    boleto.Layout = Boleto.Enums.LayoutBoleto.CompEntrega;
+                    boletoFastReport.Layout = Boleto.Enums.LayoutBoleto.CompEntrega;
                     break;
                 case (eTipoImpressao.bolFatura):
-                    boleto.Layout = Boleto.Enums.LayoutBoleto.Fatura;
+                    boletoFastReport.Layout = Boleto.Enums.LayoutBoleto.Fatura;
                     break;
                 case (eTipoImpressao.bolPadrao):
-                    boleto.Layout = Boleto.Enums.LayoutBoleto.Normal;
+                    boletoFastReport.Layout = Boleto.Enums.LayoutBoleto.Normal;
                     break;
 
             }
@@ -454,108 +454,108 @@ namespace BoletoDLL
             switch (CedenteBanco)
             {
                 case 1:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.BancoDoBrasil;
+                    boletoComponent.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.BancoDoBrasil;
                     break;
                 case 4:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.BancoDoNordeste;
+                    boletoComponent.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.BancoDoNordeste;
                     break;
                 case 21:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Banestes;
+                    boletoComponent.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Banestes;
                     break;
                 case 33:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Santander;
+                    boletoComponent.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Santander;
                     break;
                 case 41:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Banrisul;
+                    boletoComponent.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Banrisul;
                     break;
                 case 70:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.BRB;
+                    boletoComponent.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.BRB;
                     break;
                 case 85:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Ailos;
+                    boletoComponent.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Ailos;
                     break;
                 case 104:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.CaixaEconomica;
+                    boletoComponent.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.CaixaEconomica;
                     break;
                 case 237:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Bradesco;
+                    boletoComponent.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Bradesco;
                     break;
                 case 341:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Itau;
+                    boletoComponent.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Itau;
                     break;
                 case 389:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Mercantil;
+                    boletoComponent.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Mercantil;
                     break;
                 case 399:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.HSBC;
+                    boletoComponent.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.HSBC;
                     break;
                 case 422:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Safra;
+                    boletoComponent.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Safra;
                     break;
                 case 748:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Sicredi;
+                    boletoComponent.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Sicredi;
                     break;
                 case 756:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Sicoob;
+                    boletoComponent.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.Sicoob;
                     break;
                 default:
-                    BoletoForm.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.BancoDoBrasil;
+                    boletoComponent.Banco.TipoCobranca = Boleto.Enums.TipoCobranca.BancoDoBrasil;
                     break;
             }
             
-            BoletoForm.Cedente.Agencia = CedenteAgencia;
-            BoletoForm.Cedente.AgenciaDigito = CedenteAgDV;
+            boletoComponent.Cedente.Agencia = CedenteAgencia;
+            boletoComponent.Cedente.AgenciaDigito = CedenteAgDV;
             // Unlike GerarDadosBoleto, the account is not trimmed or reduced to digits and
             // Banrisul's convênio is not replaced by the account, so the two paths can produce
             // different fields for the same input.
-            BoletoForm.Cedente.Conta = CedenteConta;
-            BoletoForm.Cedente.ContaDigito = CedenteContaDV;
-            BoletoForm.Cedente.Convenio = CedenteConvenio;
-            BoletoForm.Cedente.CodigoCedente = CedenteConvenio;
-            BoletoForm.Cedente.CNPJCPF = CedenteCNPJ;
-            BoletoForm.Cedente.Nome = CedenteNome.Trim();
-            BoletoForm.Cedente.Logradouro = CedenteLogradouro.Trim();
-            BoletoForm.Cedente.NumeroRes = CedenteNumeroRes.Trim();
-            BoletoForm.Cedente.Complemento = CedenteComplemento.Trim();
-            BoletoForm.Cedente.Bairro = CedenteBairro.Trim();
-            BoletoForm.Cedente.CEP = CedenteCEP.Trim();
-            BoletoForm.Cedente.Cidade = CedenteCidade.Trim();
-            BoletoForm.Cedente.UF = CedenteUF.Trim();
-            BoletoForm.Cedente.CaracTitulo = Boleto.Enums.CaracTitulo.Simples;
-            BoletoForm.Cedente.ResponEmissao = Boleto.Enums.ResponEmissao.Cedente;
-            BoletoForm.Cedente.TipoDocumento = Boleto.Enums.TipoDocumento.Tradicional;
+            boletoComponent.Cedente.Conta = CedenteConta;
+            boletoComponent.Cedente.ContaDigito = CedenteContaDV;
+            boletoComponent.Cedente.Convenio = CedenteConvenio;
+            boletoComponent.Cedente.CodigoCedente = CedenteConvenio;
+            boletoComponent.Cedente.CNPJCPF = CedenteCNPJ;
+            boletoComponent.Cedente.Nome = CedenteNome.Trim();
+            boletoComponent.Cedente.Logradouro = CedenteLogradouro.Trim();
+            boletoComponent.Cedente.NumeroRes = CedenteNumeroRes.Trim();
+            boletoComponent.Cedente.Complemento = CedenteComplemento.Trim();
+            boletoComponent.Cedente.Bairro = CedenteBairro.Trim();
+            boletoComponent.Cedente.CEP = CedenteCEP.Trim();
+            boletoComponent.Cedente.Cidade = CedenteCidade.Trim();
+            boletoComponent.Cedente.UF = CedenteUF.Trim();
+            boletoComponent.Cedente.CaracTitulo = Boleto.Enums.CaracTitulo.Simples;
+            boletoComponent.Cedente.ResponEmissao = Boleto.Enums.ResponEmissao.Cedente;
+            boletoComponent.Cedente.TipoDocumento = Boleto.Enums.TipoDocumento.Tradicional;
 
             if (CedenteCNPJ.OnlyNumbers().Length == 11) // é cpf 
             {
-                BoletoForm.Cedente.TipoInscricao = Boleto.Enums.PessoaCedente.PessoaFisica;
+                boletoComponent.Cedente.TipoInscricao = Boleto.Enums.PessoaCedente.PessoaFisica;
             }
             else // é cnpj
             {
-                BoletoForm.Cedente.TipoInscricao = Boleto.Enums.PessoaCedente.PessoaJuridica;
+                boletoComponent.Cedente.TipoInscricao = Boleto.Enums.PessoaCedente.PessoaJuridica;
             }
 
             if (CedenteBanco == 1) //Banco do Brasil
             {
-                BoletoForm.Cedente.Modalidade = CedenteCarteira.Right(3);
+                boletoComponent.Cedente.Modalidade = CedenteCarteira.Right(3);
                 CedenteCarteira = CedenteCarteira.Left(2);
             }
             if (CedenteBanco == 399) //HSBC
             {
-                BoletoForm.Cedente.CodigoCedente = CedenteConvenio;
+                boletoComponent.Cedente.CodigoCedente = CedenteConvenio;
             }
             if (CedenteBanco == 748) //Sicred
             {
-                BoletoForm.Cedente.Modalidade = CedenteCarteira;
+                boletoComponent.Cedente.Modalidade = CedenteCarteira;
             }
             if (CedenteBanco == 756) //Bancoob
             {
                 if (CedenteCarteira.Length > 2)
                 {
-                    BoletoForm.Cedente.Modalidade = CedenteCarteira.Right(2);
+                    boletoComponent.Cedente.Modalidade = CedenteCarteira.Right(2);
                     CedenteCarteira = Convert.ToInt16(CedenteCarteira.Left(2)).ToString();
                 }
                 else
-                    {BoletoForm.Cedente.Modalidade = "01"; }
+                    {boletoComponent.Cedente.Modalidade = "01"; }
             }
 
             try
@@ -583,7 +583,7 @@ namespace BoletoDLL
                     BoletoTitVlr_Desc = Convert.ToDouble(BoletoTitVlr_Desconto[Contador]);
                     BoletoTitVlr_Acres = Convert.ToDouble(BoletoTitVlr_Acrescimo[Contador]);
 
-                    var Boletotit = BoletoForm.CriarTituloNaLista();
+                    var Boletotit = boletoComponent.CriarTituloNaLista();
 
                     if (SacadoCNPJCPF.OnlyNumbers().Length == 11) // é cpf 
                     {
@@ -608,7 +608,7 @@ namespace BoletoDLL
 
                     // Default payment place names the bank; CEF (104), Itaú, HSBC, Sicredi and
                     // Bancoob override it with fixed text. BancoDoNordeste (4) keeps the default.
-                    Boletotit.LocalPagamento = string.Format("{0} {1}", "Pagar preferêncialmente nas agências do", BoletoForm.Banco.Nome.Trim());
+                    Boletotit.LocalPagamento = string.Format("{0} {1}", "Pagar preferêncialmente nas agências do", boletoComponent.Banco.Nome.Trim());
 
                     if (CedenteBanco == 104) //CEF
                     {
@@ -661,7 +661,7 @@ namespace BoletoDLL
                     }
                     else if (CedenteBanco == 1 && BoletoTitNossoNumero.Length == 17)
                     {
-                        BoletoForm.Cedente.Modalidade = "21";
+                        boletoComponent.Cedente.Modalidade = "21";
                     }
 
                     Boletotit.NumeroDocumento = BoletoTitNumDocumento.Trim();
@@ -711,18 +711,18 @@ namespace BoletoDLL
 
                 }
 
-                boleto.SoftwareHouse = "CaldeNix - Componente de Emissão de Boleto Bancário";          //Indica o representante e o nome do produto.
-                boleto.MostrarPreview = true;                                      //Indica se é para mostrar o Preview.
+                boletoFastReport.SoftwareHouse = "CaldeNix - Componente de Emissão de Boleto Bancário";          //Indica o representante e o nome do produto.
+                boletoFastReport.MostrarPreview = true;                                      //Indica se é para mostrar o Preview.
                 // Direct printing turns off both preview and printer setup and sends the job to
                 // the named printer; otherwise a preview is shown.
                 if (ImpressaoDireta)
                 {
-                    boleto.MostrarPreview = false;
-                    boleto.MostrarSetup = false;
-                    boleto.NomeImpressora = nomeImpressora;
+                    boletoFastReport.MostrarPreview = false;
+                    boletoFastReport.MostrarSetup = false;
+                    boletoFastReport.NomeImpressora = nomeImpressora;
                 }
-                boleto.NumCopias = 1;               //Numero de copias a ser impressa.
-                BoletoForm.Imprimir();
+                boletoFastReport.NumCopias = 1;               //Numero de copias a ser impressa.
+                boletoComponent.Imprimir();
                 
                 return true;
 
