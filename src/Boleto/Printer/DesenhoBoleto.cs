@@ -17,7 +17,7 @@ namespace BoletoDLL.Boleto.Printer
 
         private readonly List<DadosBoleto> boletos = new List<DadosBoleto>();
         private readonly LayoutBoleto layout;
-        private readonly string dirLogo;
+        private readonly byte[] logo;
         private readonly string softwareHouse;
 
         public DesenhoBoleto(BoletoComponent componente, LayoutBoleto layout, string dirLogo, string softwareHouse)
@@ -25,7 +25,9 @@ namespace BoletoDLL.Boleto.Printer
             foreach (var titulo in componente.Titulos)
                 boletos.Add(new DadosBoleto(titulo, componente.ImprimirMensagemPadrao));
             this.layout = layout;
-            this.dirLogo = dirLogo ?? "";
+            // Every title of a component has the same bank, so its logo is read once.
+            var arquivoLogo = Path.Combine(dirLogo ?? "", componente.Banco.Codigo.ToString("000") + ".png");
+            logo = File.Exists(arquivoLogo) ? File.ReadAllBytes(arquivoLogo) : null;
             this.softwareHouse = softwareHouse ?? "";
         }
 
@@ -192,9 +194,8 @@ namespace BoletoDLL.Boleto.Printer
 
         private void Cabecalho(ITela tela, DadosBoleto b, double x, double y, double largura, double fonte, string texto)
         {
-            var logo = Path.Combine(dirLogo, b.Titulo.Parent.Banco.Codigo.ToString("000") + ".png");
-            if (File.Exists(logo))
-                tela.Imagem(File.ReadAllBytes(logo), x, y + 1, 36, 8);
+            if (logo != null)
+                tela.Imagem(logo, x, y + 1, 36, 8);
             tela.Linha(x + 38, y + 2, x + 38, y + 10, 0.4);
             tela.Texto(b.CodigoBanco, x + 39.5, y + 3, 13, true);
             tela.Linha(x + 58, y + 2, x + 58, y + 10, 0.4);
